@@ -1,0 +1,336 @@
+namespace DIALOG {
+	using System;
+	using System.Data;
+	using System.Collections;
+	using DIALOG.Framework;
+	using DIALOG.Framework.SQLServer;
+
+	/// <summary>
+	///The Employee Territories Collection object.
+	/// </summary>
+	public class EmployeeTerritoriesCollection : System.Collections.CollectionBase, DIALOG.Framework.IDataCollection {
+		private event ItemAddedDelegate e;
+		private DataSet m_DataSet;
+		private DataTable m_BaseTable;
+		// Active parent
+		private IDataItem m_ParentItem;
+
+		private string m_Filter;
+		
+		#region Constructors
+		public EmployeeTerritoriesCollection() {
+			Init();
+		}
+
+		public EmployeeTerritoriesCollection(EmployeeTerritoriesCollection collection) {
+			Init();
+			if(collection != null) {
+				string query;
+				QueryHelper queryHelper = new QueryHelper(collection);
+				if(collection.Filter == null) {
+					query = queryHelper.BuildAdHocSelect();
+				}
+				else {
+					query = queryHelper.BuildAdHocSelectAll() + " " + collection.Filter;
+				}
+				if(query.Length > 0) {
+					DataAccessHelper.SelectInto(query, m_BaseTable);
+					for(int rowIndex = 0; rowIndex < BaseTable.Rows.Count; rowIndex++) {
+						Add(new EmployeeTerritoriesItem(m_BaseTable.Rows[rowIndex], this));
+					}
+				}
+			}
+		}
+
+		#endregion
+		
+		#region Methods and Properties
+		/// <summary>
+		/// The Filter is used in Select and SelectAll statements.  All filter text
+		/// is placed after the WHERE clause.
+		/// </summary>
+		public string Filter {
+			get {
+				return m_Filter;
+			}
+			set {
+				m_Filter = value;
+			}
+		}
+		public EmployeeTerritoriesItem this[int index] {
+			get {
+				return (EmployeeTerritoriesItem)base.List[index];
+			}
+		}
+
+		public int Add(EmployeeTerritoriesItem item) {
+			int index = -1;
+			// Check for duplicates
+			if(!base.List.Contains(item)) {
+				/* This will set any parent relations of this item so 
+				that the relationship of active data is kept intact. */
+				for(int i = 0; i < BaseTable.ParentRelations.Count; i++) {
+					DataRelation relation = BaseTable.ParentRelations[i];
+					DataTable parentTable = relation.ParentTable;
+					for(int rowIndex = 0; rowIndex < parentTable.Rows.Count; rowIndex++) {
+						DataRow parentRow = parentTable.Rows[rowIndex];
+						for(int parentColumnIndex = 0; parentColumnIndex < relation.ParentColumns.Length; parentColumnIndex++) {
+							DataColumn parentColumn = relation.ParentColumns[parentColumnIndex];
+							DataColumn childColumn = relation.ChildColumns[parentColumnIndex];
+							item.DataRow[childColumn.ColumnName] = parentRow[parentColumn];
+						}
+					}
+				}
+				MergeHelper.Merge(item, m_DataSet);
+
+				index = base.List.Add(item);
+				e(item);
+			}
+			else {
+				index = base.List.IndexOf(item);
+			}
+			return index;
+		}
+
+		public bool Contains(EmployeeTerritoriesItem item) {
+			return base.List.Contains(item);
+		}
+
+		public int IndexOf(EmployeeTerritoriesItem item) {
+			return base.List.IndexOf(item);
+		}
+
+		public void Remove(EmployeeTerritoriesItem item) {
+			base.List.Remove(item);
+		}
+
+		public EmployeeTerritoriesItem NewEmployeeTerritoriesItem() {
+			EmployeeTerritoriesItem item = new EmployeeTerritoriesItem();
+			Add(item);
+			return item;
+		}
+		
+		/// <summary>
+		/// Save performs an atomic save that saves the employeeterritories collection
+		/// to the underlying data source.
+		/// </summary>
+		public void Save(bool cascade) {
+			DataAccessHelper.Save(this, cascade);
+		}
+		/// <summary>
+		/// The Delete method will atomically delete all items in the
+		/// collection.
+		/// </summary>
+		public void Delete(bool cascade) {
+			for(int i = 0; i < base.Count; i++) {
+				DIALOG.Framework.IDataItem item = this[i];
+				item.DataRow.Delete();
+			}
+			 
+			DataAccessHelper.Save(this, cascade);
+		}
+
+		/// <summary>
+		/// The Select method populates the collection using a query created by 
+		/// matching all non NULL values to the corresponding properties in the
+		/// collection. NULL values are used as wildcard characters. Property 
+		/// values of true for string properties are only matched against the
+		/// beginning of that field.
+		/// </summary>
+		public void Select() {
+			string query;
+			QueryHelper queryHelper = new QueryHelper(this);
+			if(Filter == null) {
+				query = queryHelper.BuildAdHocSelect();
+			}
+			else {
+				query = queryHelper.BuildAdHocSelectAll() + " " + Filter;
+			}
+			base.Clear();
+			if(query.Length > 0) {
+				DataAccessHelper.SelectInto(query, m_BaseTable);
+				for(int rowIndex = 0; rowIndex < BaseTable.Rows.Count; rowIndex++) {
+					Add(new EmployeeTerritoriesItem(m_BaseTable.Rows[rowIndex], this));
+				}
+			}
+		}
+
+		/// <summary>
+		///The SelectAll method unconditionally populates the collection
+		///with the entire contents from the underlying data source.
+		/// </summary>
+		public void SelectAll() {
+			string query = new QueryHelper(this).BuildAdHocSelectAll();		
+			DataAccessHelper.SelectInto(query, m_BaseTable);
+			for(int rowIndex = 0; rowIndex < m_BaseTable.Rows.Count; rowIndex++) {
+				Add(new EmployeeTerritoriesItem(m_BaseTable.Rows[rowIndex], this));
+			}
+		}
+
+		#endregion
+
+		#region Internal Methods and Properties
+		internal DataSet DataSet {
+			get {
+				return m_DataSet;
+			}
+			set {
+				m_DataSet = value;
+			}
+		}
+
+		internal DataTable BaseTable {
+			get {
+				return m_BaseTable;
+			}
+			set {
+				m_BaseTable = value;
+			}
+		}
+		/// <summary>
+		/// Access the items in the collection
+		/// </summary>
+		internal IList Items {
+			get {
+				return base.List;
+			}
+		}
+		/// <summary>
+		/// Access Parent item
+		/// </summary>
+		internal IDataItem ParentItem {
+			get {
+				return m_ParentItem;
+			}
+			set {
+				m_ParentItem = value;
+			}
+		}
+		/// <summary>
+		/// The ItemAdded delegate informs parent items that an item has
+		/// been added to the collection.
+		/// </summary>
+		internal event ItemAddedDelegate ItemAdded {
+			add {
+				e += value;
+			}
+			remove {
+				e -= value;
+			}
+		}
+		#endregion
+
+		#region Overrides
+		protected override void OnRemove(int index, object value) {
+			DIALOG.Framework.IDataItem item = (DIALOG.Framework.IDataItem)value;
+			// Remove DataRow from DataTable
+			m_BaseTable.Rows.Remove(item.DataRow);
+		}
+		protected override void OnClear() {
+			for(int i = 0; i < base.Count; i++) {
+				// Remove DataRow from DataTable
+				BaseTable.Rows.Remove(this[i].DataRow);
+			}
+		}
+		#endregion
+
+		#region Private Methods and Properties
+		private void Init() {
+			m_DataSet = new DataSet();	
+			m_DataSet.Tables.Add("EmployeeTerritories");
+			m_BaseTable = m_DataSet.Tables["EmployeeTerritories"];
+				
+			ArrayList tempList = new ArrayList();
+				
+			// Construct Schema
+			DataColumn parameter;
+
+
+
+			parameter = new DataColumn();
+			parameter.ColumnName = "EmployeeID";
+			parameter.DataType = typeof(System.Int32);
+
+
+
+
+			// SPECIFICATIONS FOR PRIMARY KEY
+			// DataColumn.AutoIncrement = False
+			// DataColumn.Unique        = True
+			// DataColumn.Nullable      = False
+			parameter.Unique = true;
+			parameter.AllowDBNull = false;
+
+
+			tempList.Add(parameter);
+			m_DataSet.Tables["EmployeeTerritories"].Columns.Add(parameter);
+
+
+			parameter = new DataColumn();
+			parameter.ColumnName = "TerritoryID";
+			parameter.DataType = typeof(System.String);
+
+
+			// SPECIFICATIONS FOR PRIMARY KEY
+			// DataColumn.AutoIncrement = False
+			// DataColumn.Unique        = True
+			// DataColumn.Nullable      = False
+			parameter.Unique = true;
+			parameter.AllowDBNull = false;
+
+			tempList.Add(parameter);
+			m_DataSet.Tables["EmployeeTerritories"].Columns.Add(parameter);
+
+			DataColumn[] pkParameter = new DataColumn[tempList.Count];
+			tempList.CopyTo(pkParameter);
+			m_DataSet.Tables["EmployeeTerritories"].PrimaryKey = pkParameter;
+
+			
+			m_DataSet.Relations.Add(new System.Data.DataRelation("EmployeesEmployeeIDEmployeeTerritoriesEmployeeID", 
+				m_DataSet.Tables["Employees"].Columns["EmployeeID"],m_DataSet.Tables["EmployeeTerritories"].Columns["EmployeeID"]));
+			m_DataSet.Relations.Add(new System.Data.DataRelation("TerritoriesTerritoryIDEmployeeTerritoriesTerritoryID", 
+				m_DataSet.Tables["Territories"].Columns["TerritoryID"],m_DataSet.Tables["EmployeeTerritories"].Columns["TerritoryID"]));
+			m_DataSet.EnforceConstraints = false;
+			e += new ItemAddedDelegate(ItemAddedHandler);
+		}
+		private void ItemAddedHandler(IDataItem item) {}
+		#endregion
+
+		#region IDataCollection Members
+
+		DataSet DIALOG.Framework.IDataCollection.DataSet {
+			get {
+				return this.DataSet;
+			}
+			set {
+				this.DataSet = value;
+			}
+		}
+
+		DataTable DIALOG.Framework.IDataCollection.BaseTable {
+			get {
+				return this.BaseTable;
+			}
+			set {
+				this.BaseTable = value;
+			}
+		}
+
+		IList DIALOG.Framework.IDataCollection.Items {
+			get {
+				return this.Items;
+			}
+		}
+
+		IDataItem DIALOG.Framework.IDataCollection.ParentItem {
+			get {
+				return this.ParentItem;
+			}
+			set {
+				this.ParentItem = value;
+			}
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,669 @@
+namespace DIALOG
+{
+	using System;
+	using System.Data;
+	using System.Xml.Schema;
+	using System.Xml.Serialization;
+	using System.Data.SqlClient;
+	using System.Collections;
+	using DIALOG.Framework;
+	using DIALOG.Framework.SQLServer;
+
+	/// <summary>
+	///   A strongly-typed collection of Region objects.  This class inherits from the
+	///   base CollectionBase and contains an internal collection of items.
+	/// </summary>
+	public class RegionCollection : CollectionBase, IDataCollection
+	{
+		/// <summary>
+		///   Constructs a new instance of the region collection.
+		/// </summary>
+		public RegionCollection()
+		{
+			Init();
+		}
+
+		/// <summary>
+		///   Constructs a new instance of the region collection from an existing one.
+		/// </summary>
+		/// <param name="collection">The existing collection from which to copy.</param>
+		public RegionCollection(RegionCollection collection)
+		{
+			Init();
+			if (collection != null)
+			{
+				string query;
+				QueryHelper helper = new QueryHelper(collection);
+				if (collection.Filter == null)
+					query = helper.BuildAdHocSelect();
+				else
+					query = helper.BuildAdHocSelectAll() + " " + collection.Filter;
+
+				if (query.Length > 0)
+				{
+					DataAccessHelper.SelectInto(query,m_BaseTable);
+					for ( int index = 0; index < this.BaseTable.Rows.Count; index++ )
+						this.Add(new RegionItem(this.m_BaseTable.Rows[index],this));
+
+				}
+			}
+		}
+		private ItemAddedDelegate			m_ItemAdded;
+		private DataSet						m_DataSet;
+		private DataTable					m_BaseTable;
+		private IDataItem					m_ParentItem;
+		private string						m_Filter;
+
+		/// <summary>
+		/// Gets/sets the filter for the collection.
+		/// </summary>
+		public string Filter
+		{
+			get {return m_Filter;}
+			set {m_Filter = value;}
+		}
+	
+		/// <summary>
+		///   Gets the RegionItem at the specified index.
+		/// </summary>
+		/// <param name="index">The item index.</param>
+		public RegionItem this[int index]
+		{
+			get {return ((RegionItem)List[index]);}
+			
+		}
+
+		/// <summary>
+		///   Adds a specified Region to the collection.
+		/// </summary>
+		/// <param name="item">The Region to add.</param>
+		/// <returns>The index of the added Region.</returns>
+		public int Add(RegionItem item)
+		{
+			int index = -1;
+			if (!List.Contains(item)) 
+			{
+				foreach (DataRelation relation in BaseTable.ParentRelations) 
+				{
+					DataTable parentTable = relation.ParentTable;
+					foreach (DataRow parentRow in parentTable.Rows) 
+					{
+						for(int propertyIndex=0;propertyIndex<relation.ParentColumns.Length;propertyIndex++)
+						{
+							DataColumn parents = relation.ParentColumns[propertyIndex];
+							DataColumn childs  = relation.ChildColumns[propertyIndex];
+
+							item.DataRow[childs.ColumnName] = parentRow[parents];
+						}
+					}
+				}
+
+				//set the foreign keys
+				MergeHelper.Merge(item, this.DataSet);
+				index = List.Add(item);
+				m_ItemAdded(item);
+			}
+            else
+				index = List.IndexOf(item);
+			
+			return index;
+		}
+
+		/// <summary>
+		///   Determines whether a specified Region is in the collection.
+		/// </summary>
+		/// <param name="item">The item to locate.</param>
+		public bool Contains(RegionItem item)
+		{
+			return (List.Contains(item));
+		}
+
+		/// <summary>
+		///   Gets the index of a specified item.  
+		/// </summary>
+		/// <param name="item">The item for which to obtain the index.</param>
+		/// <returns>The index value or -1 if the item doesn't exist.</returns>
+		public int IndexOf(RegionItem item)
+		{
+			return (List.IndexOf(item));
+		}
+
+
+		/// <summary>
+		///   Removes a specified Region from the collection.
+		/// </summary>
+		/// <param name="item">The item to remove.</param>
+		public void Remove(RegionItem item)
+		{
+			List.Remove(item);
+		}
+		
+		/// <summary>
+		/// Creates a new Region and adds it to the Region collection
+		/// </summary>
+		public RegionItem NewRegionItem()
+		{
+			RegionItem item = new RegionItem();
+			Add(item);
+
+			return item;
+		}
+
+		/// <summary>
+		/// Save the current instance and all child instances
+		/// </summary>
+		/// <param name="cascade">Determines if execution of the delete should result in a cascade delete in the database</param>
+		public void Save(bool cascade)
+		{
+			DataAccessHelper.Save(this, cascade);
+		}
+
+		/// <summary>
+		/// Deletes all RegionItem instances from the collection
+		/// </summary>
+		/// <param name="cascade">Determines if execution of the delete should result in a cascade delete in the database</param>
+		public void Delete(bool cascade)
+		{
+			for (int index = 0; index < Count; index++)
+			{
+				IDataItem	item = this[index];
+				item.DataRow.Delete();
+			}
+				
+			Save(cascade);
+		}
+
+		/// <summary>
+		/// Selects the RegionItem instances that match the filter into the collection
+		/// </summary>
+		public void Select()
+		{
+			string query;
+			QueryHelper helper = new QueryHelper(this);
+			if (Filter == null)
+				query = helper.BuildAdHocSelect();
+			else
+				query = helper.BuildAdHocSelectAll() + " " + Filter;
+
+			this.Clear();
+
+			if (query.Length > 0)
+			{
+				DataAccessHelper.SelectInto(query,m_BaseTable);
+				for ( int index = 0; index < this.BaseTable.Rows.Count; index++ )
+					this.Add(new RegionItem(this.m_BaseTable.Rows[index],this));
+
+			}
+		}
+
+		/// <summary>
+		/// Selects all RegionItem instances into a collection
+		/// </summary>
+		public void SelectAll()
+		{
+			QueryHelper helper = new QueryHelper(this);
+			DataAccessHelper.SelectInto(helper.BuildAdHocSelectAll(),m_BaseTable);
+
+			for ( int index = 0; index < this.m_BaseTable.Rows.Count; index++ )
+				this.Add(new RegionItem(this.m_BaseTable.Rows[index],this));
+
+		}
+
+		#region IDataCollection Members
+
+		DataSet IDataCollection.DataSet
+		{
+			get {return (this.DataSet);}
+			set {this.DataSet = value;}
+		}
+
+		DataTable IDataCollection.BaseTable
+		{
+			get {return (this.BaseTable);}
+			set {this.BaseTable = value;}
+		}
+
+		IList IDataCollection.Items
+		{
+			get {return (this.Items);}
+		}
+
+		IDataItem IDataCollection.ParentItem
+		{
+			get {return this.ParentItem;}
+			set {this.ParentItem = value;}
+		}
+
+		#endregion
+
+		#region Internal Properties
+
+		internal DataSet	DataSet
+		{
+			get {return m_DataSet;}
+			set {m_DataSet = value;}
+		}
+		internal event ItemAddedDelegate ItemAdded
+		{
+			add		{ m_ItemAdded += value; }
+			remove	{ m_ItemAdded -= value; }
+		}
+
+		internal DataTable BaseTable
+		{
+			get {return (m_BaseTable);}
+			set {m_BaseTable = value;}
+		}
+
+		internal IList Items
+		{
+			get {return List;}
+		}
+
+		internal IDataItem ParentItem
+		{
+			get {return m_ParentItem;}
+			set {m_ParentItem = value;}
+		}
+
+		#endregion
+
+		#region Protected Methods
+
+		protected override void OnRemove(int index, object value)
+		{
+			IDataItem dataItem = (IDataItem) value;
+			this.m_BaseTable.Rows.Remove(dataItem.DataRow);
+		}
+
+		protected override void OnClear()
+		{
+			for(int index = 0; index < Count; index++)
+				BaseTable.Rows.Remove(this[index].DataRow);
+		}
+
+		#endregion
+
+		#region Private Methods
+
+		private void Init()
+		{
+			m_DataSet									= new DataSet();
+			m_DataSet.Tables.Add("Region");
+
+			m_BaseTable									= m_DataSet.Tables["Region"];
+			ArrayList primaryKeyColumns					= new ArrayList();
+
+			DataColumn	_RegionID						= new DataColumn();
+			_RegionID.ColumnName						= "RegionID";
+			_RegionID.DataType							= typeof(int);
+			_RegionID.Unique							= true;
+			_RegionID.AllowDBNull						= false;
+			primaryKeyColumns.Add(_RegionID);
+			m_DataSet.Tables["Region"].Columns.Add(_RegionID);
+			DataColumn	_RegionDescription				= new DataColumn();
+			_RegionDescription.ColumnName				= "RegionDescription";
+			_RegionDescription.DataType					= typeof(string);
+			_RegionDescription.AllowDBNull				= false;
+			m_DataSet.Tables["Region"].Columns.Add(_RegionDescription);
+			
+			DataColumn[] primaryKeys = new DataColumn[primaryKeyColumns.Count];
+			primaryKeyColumns.CopyTo(primaryKeys);
+
+			m_DataSet.Tables["Region"].PrimaryKey = primaryKeys;
+			m_DataSet.Tables.Add("Territories");
+
+			primaryKeyColumns							= new ArrayList();
+
+			DataColumn	_TerritoryID					= new DataColumn();
+			_TerritoryID.ColumnName						= "TerritoryID";
+			_TerritoryID.DataType						= typeof(string);
+			_TerritoryID.Unique							= true;
+			_TerritoryID.AllowDBNull					= false;
+			primaryKeyColumns.Add(_TerritoryID);
+			m_DataSet.Tables["Territories"].Columns.Add(_TerritoryID);
+			DataColumn	_TerritoryDescription			= new DataColumn();
+			_TerritoryDescription.ColumnName			= "TerritoryDescription";
+			_TerritoryDescription.DataType				= typeof(string);
+			_TerritoryDescription.AllowDBNull			= false;
+			m_DataSet.Tables["Territories"].Columns.Add(_TerritoryDescription);
+			DataColumn	_RegionIDTerritories			= new DataColumn();
+			_RegionIDTerritories.ColumnName				= "RegionID";
+			_RegionIDTerritories.DataType				= typeof(int);
+			_RegionIDTerritories.AllowDBNull			= false;
+			m_DataSet.Tables["Territories"].Columns.Add(_RegionIDTerritories);
+			primaryKeys = new DataColumn[primaryKeyColumns.Count];
+			primaryKeyColumns.CopyTo(primaryKeys);
+			m_DataSet.Tables["Territories"].PrimaryKey = primaryKeys;
+
+			this.DataSet.Relations.Add(new DataRelation("RegionRegionIDTerritoriesRegionID",m_DataSet.Tables["Region"].Columns["RegionID"],m_DataSet.Tables["Territories"].Columns["RegionID"]));
+			this.DataSet.EnforceConstraints = false;
+			this.ItemAdded += new ItemAddedDelegate(this.ItemAddedHandler);
+		}
+		private void ItemAddedHandler(IDataItem item)
+		{
+		}
+
+		#endregion
+	}
+
+
+	public class ShippersItem : IDataItem
+	{
+		private  ShippersCollection	m_Collection;
+		private  DataRow	        m_DataRow;
+		private	 ArrayList	        m_ActiveCollections;
+		private	 ArrayList	        m_ActiveParents;
+		
+
+		/// <summary>
+		///   Constructs a new shippers item.
+		/// </summary>
+		public ShippersItem()
+			: this(new ShippersCollection())
+		{
+		}
+
+		/// <summary>
+		///   Constructs a new shippers item and assigns it to an existing shippers collection.
+		/// </summary>
+		/// <param name="collection">The collection to which this shippers item should be added.</param>
+		internal ShippersItem(ShippersCollection collection)
+		{
+			m_Collection		= collection;
+			DataRow	row 		= m_Collection.BaseTable.NewRow();
+			m_Collection.BaseTable.Rows.Add(row);
+			m_DataRow			= row;
+
+			Init();
+		}
+
+		/// <summary>
+		///   Constructs a new shippers item from the specified shippers item.
+		/// </summary>
+		/// <param name="item">The shippers item from which to create the new shippers item.</param>
+		public ShippersItem(ShippersItem item)
+		{
+			ShippersCollection collection = new ShippersCollection(item.Collection);
+			if (collection.Count == 1)
+			{
+				m_Collection			= collection;
+				m_ActiveCollections		= m_Collection[0].ActiveCollections;
+				m_ActiveParents			= m_Collection[0].ActiveParents;
+				m_DataRow				= m_Collection[0].DataRow;
+			}
+		}
+
+		/// <summary>
+		///   Constructs a new ShippersItem from an existing row.
+		/// </summary>
+		/// <param name="shippersRow">The row from which to create the new Shippers item.</param>
+		/// <param name="collection">The collection to which this Shippers item should be added.</param>
+		internal ShippersItem(DataRow shippersRow, ShippersCollection collection)
+		{
+			m_Collection	= collection;
+			m_DataRow		= shippersRow;
+
+			Init();
+		}
+
+		/// <summary>
+		///   Indicates whether or not the ShippersItem is valid.
+		/// </summary>
+		public bool IsValid
+		{
+			get {return (m_DataRow != null);}
+		}
+
+		/// <summary>
+		/// The strongly-typed ShippersItem reference to the ShipperID column.
+		/// </summary>
+		public int ShipperID
+		{
+			get {return ((int)m_DataRow["ShipperID"]);}
+			set {m_DataRow["ShipperID"] = value;}
+		}
+
+		/// <summary>
+		/// The strongly-typed ShippersItem reference to the CompanyName column.
+		/// </summary>
+		public string CompanyName
+		{
+			get {return ((string)m_DataRow["CompanyName"]);}
+			set	
+			{
+				if (value.Length > 40)
+					throw new DataException("The maximum length for CompanyName cannot exceed 40.");
+
+				m_DataRow["CompanyName"] = value;
+			}
+		}
+
+		/// <summary>
+		/// The strongly-typed ShippersItem reference to the Phone column.
+		/// </summary>
+		public string Phone
+		{
+			get {return ((string)m_DataRow["Phone"]);}
+			set	
+			{
+				if (value.Length > 24)
+					throw new DataException("The maximum length for Phone cannot exceed 24.");
+
+				m_DataRow["Phone"] = value;
+			}
+		}
+
+		/// <summary>
+		/// The OrdersCollection associated with this ShippersItem.
+		/// </summary>
+		public OrdersCollection OrdersCollection
+		{
+			get 
+			{
+				OrdersCollection OrdersCollection = null;
+
+				for (int index = 0; index < m_ActiveCollections.Count; index++)
+				{
+					if (m_ActiveCollections[index].GetType() == typeof(OrdersCollection))
+					{
+						OrdersCollection = (OrdersCollection) m_ActiveCollections[index];
+						break;
+					}
+				}
+				if (OrdersCollection == null)
+				{
+					OrdersItem item = new OrdersItem();
+					for (int childIndex=0; childIndex < item.Collection.BaseTable.ParentRelations.Count; childIndex++) 
+					{
+						DataRelation relation = item.Collection.BaseTable.ParentRelations[childIndex];
+						if (relation.ParentTable.TableName == this.DataRow.Table.TableName) 
+						{
+							for (int index=0; index < relation.ChildColumns.Length; index++)
+							{
+								DataColumn pColumn  = relation.ParentColumns[index];
+								DataColumn cColumn	= relation.ChildColumns[index];
+
+								item.DataRow[cColumn] = this.DataRow[pColumn.ColumnName];
+							}
+						}
+					}
+					OrdersCollection	= new OrdersCollection(item.Collection);
+
+					//set the foreign keys
+					for (int index=0; index < OrdersCollection.Items.Count; index++) 
+						MergeHelper.Merge(OrdersCollection[index], m_Collection.DataSet);
+
+					OrdersCollection.BaseTable	= m_Collection.DataSet.Tables[OrdersCollection.BaseTable.TableName];
+					OrdersCollection.DataSet	= this.m_Collection.DataSet;
+
+					OrdersCollection.ItemAdded	+= new ItemAddedDelegate(this.CollectionItemAdded);
+				
+					m_ActiveCollections.Add(OrdersCollection);
+				}
+				
+				return OrdersCollection;
+			}
+		}
+
+
+		/// <summary>
+		/// Gets/sets the filter for the collection's item.
+		/// </summary>
+		public string Filter
+		{
+			get {return m_Collection.Filter;}
+			set {m_Collection.Filter = value;}
+		}
+
+		#region Is Null Methods
+
+		/// <summary>
+		///   Indicates whether or not the underlying ShipperID property contains null.
+		/// </summary>
+		public bool ShipperIDIsNull()
+		{
+			return (m_DataRow.IsNull("ShipperID"));
+		}
+
+		/// <summary>
+		///   Indicates whether or not the underlying CompanyName property contains null.
+		/// </summary>
+		public bool CompanyNameIsNull()
+		{
+			return (m_DataRow.IsNull("CompanyName"));
+		}
+
+		/// <summary>
+		///   Indicates whether or not the underlying Phone property contains null.
+		/// </summary>
+		public bool PhoneIsNull()
+		{
+			return (m_DataRow.IsNull("Phone"));
+		}
+		#endregion
+
+		#region Set Null Methods
+
+		/// <summary>
+		///   Sets the Phone property to DBNull.
+		/// </summary>
+		public void PhoneSetNull()
+		{
+			m_DataRow["Phone"] = System.DBNull.Value; 
+		}
+		#endregion
+
+		#region Public Methods
+
+
+		/// <summary>
+		///   Save the shippers item.
+		/// </summary>
+		public void Save(bool cascade)
+		{
+			DataAccessHelper.Save(this, cascade);
+		}
+
+		/// <summary>
+		/// Delete this instance.
+		/// </summary>
+		/// <param name="cascade">Determines if execution of the delete should result in a cascade delete in the database and what child items should be updated</param>
+		public void Delete(bool cascade)
+		{
+			this.DataRow.Delete();
+			Save(cascade);
+			this.m_DataRow = null;
+		}
+
+		/// <summary>
+		/// Selects one and only one ShippersItem that corresponds with the values of the added parameters
+		/// </summary>
+		public void Select()
+		{
+			ShippersItem item = new ShippersItem(this);
+			
+			this.ActiveParents.Clear();
+			this.ActiveCollections.Clear();
+			this.DataRow.Table.Rows.Remove(this.DataRow);
+			if (item.IsValid)
+				this.DataRow = MergeHelper.Merge(item, m_Collection.DataSet);
+			else 
+				throw new Exception("A single " + GetType().Name + " was not found that matched the search criteria.");
+							  
+		}
+
+		#endregion
+
+		#region IDataItem Members
+
+		DataRow IDataItem.DataRow 					{get {return this.DataRow;} set {this.DataRow = value;}}
+		IDataCollection IDataItem.Collection 		{get {return this.Collection;}}
+		ArrayList		IDataItem.ActiveCollections	{get {return this.ActiveCollections;}}
+		ArrayList		IDataItem.ActiveParents		{get {return this.ActiveParents;}}
+		
+
+		#endregion
+
+		#region Internal Properties
+
+		internal ShippersCollection Collection
+		{
+			get {return (m_Collection);}
+		}
+
+		internal DataRow DataRow
+		{
+			get {return (m_DataRow);}
+			set { m_DataRow = value;}
+		}
+
+		internal ArrayList ActiveCollections
+		{
+			get {return (this.m_ActiveCollections);}
+		}
+
+		internal ArrayList ActiveParents
+		{
+			get {return (this.m_ActiveParents);}
+		}
+
+		internal int Index
+		{
+			get {return (this.m_Collection.IndexOf(this));}
+		}
+		#endregion
+
+		#region Internal Methods
+
+		internal DataSet GetDataSet()
+		{
+			DataSet dataSet = this.m_Collection.DataSet.Clone();  // clones 
+
+			// import row data
+				dataSet.Tables["Shippers"]					.ImportRow(this.m_DataRow);
+			DataRow[] OrderssRows = m_DataRow.GetChildRows("ShippersShipperIDOrdersShipVia");
+			for (int index = 0; index < OrderssRows.Length; index++)
+				dataSet.Tables["Orders"]				.ImportRow(OrderssRows[index]);
+			return dataSet;
+		}
+		#endregion
+
+		#region Private Methods
+
+		private void Init()
+		{
+			m_ActiveCollections	= new ArrayList();
+			m_ActiveParents		= new ArrayList();
+
+			this.m_Collection.Items.Add(this);
+		}
+
+		private void CollectionItemAdded(IDataItem item)
+		{
+			if (item.ActiveParents.IndexOf(this) < 0)
+				item.ActiveParents.Add(this);
+		}
+		#endregion
+	} 
+}
