@@ -1,0 +1,69 @@
+using System;
+using System.Data;
+
+namespace DIALOG.Framework
+{
+	/// <summary>
+	/// Brings the row of an item into another DataSet, so that the collections and items that
+	/// share that DataSet work on the same rows.
+	/// </summary>
+	public class MergeHelper
+	{
+		/// <summary>
+		/// <para>Makes the row of the item a row of the DataSet and points the item at it.</para>
+		/// <para>A new (added) row becomes a new row of the DataSet's table, with that table's next
+		/// local key; a loaded row takes the place of the row with the same primary key, or is
+		/// imported with its state. The item's collection then points at the DataSet.</para>
+		/// </summary>
+		/// <param name="item">The item whose row is merged.</param>
+		/// <param name="dataSet">The DataSet that is to hold the row.</param>
+		/// <returns>The row of the item as it now stands in the DataSet.</returns>
+		public static DataRow Merge(IDataItem item, DataSet dataSet)
+		{
+			DataRow row = item.DataRow;
+			DataSet source = row.Table.DataSet;
+
+			if(source == dataSet)
+				return row;
+
+			// The tables and relations the item's own DataSet has and this one lacks come along, so
+			// that the item keeps its own lookups.
+			if(source != null)
+				dataSet.Merge(source.Clone(), false, MissingSchemaAction.Add);
+
+			DataTable table = dataSet.Tables[row.Table.TableName];
+			DataRow mergedRow = null;
+
+			if(row.RowState == DataRowState.Added)
+			{
+				mergedRow = table.NewRow();
+				foreach(DataColumn column in row.Table.Columns)
+					if(!column.AutoIncrement && table.Columns.Contains(column.ColumnName))
+						mergedRow[column.ColumnName] = row[column];
+				table.Rows.Add(mergedRow);
+			}
+			else
+			{
+				if(table.PrimaryKey.Length > 0)
+				{
+					object[] key = new object[table.PrimaryKey.Length];
+					for(int i=0; i<key.Length; i++)
+						key[i] = row[table.PrimaryKey[i].ColumnName];
+					mergedRow = table.Rows.Find(key);
+				}
+
+				if(mergedRow == null)
+				{
+					table.ImportRow(row);
+					mergedRow = table.Rows[table.Rows.Count - 1];
+				}
+			}
+
+			// The item's collection points at the DataSet too, so that the item finds its parents and
+			// children in the DataSet that holds its row.
+			item.DataRow = mergedRow;
+			item.Collection.DataSet = dataSet;
+			return mergedRow;
+		}
+	}
+}
