@@ -72,6 +72,9 @@ namespace DIALOG {
 				for(int i = 0; i < BaseTable.ParentRelations.Count; i++) {
 					DataRelation relation = BaseTable.ParentRelations[i];
 					DataTable parentTable = relation.ParentTable;
+					// The self relation (ReportsTo) is no parent to copy a key from.
+					if(parentTable == relation.ChildTable)
+						continue;
 					for(int rowIndex = 0; rowIndex < parentTable.Rows.Count; rowIndex++) {
 						DataRow parentRow = parentTable.Rows[rowIndex];
 						for(int parentColumnIndex = 0; parentColumnIndex < relation.ParentColumns.Length; parentColumnIndex++) {
@@ -690,6 +693,8 @@ namespace DIALOG {
 				m_DataSet.Tables["Employees"].Columns["EmployeeID"],m_DataSet.Tables["EmployeeTerritories"].Columns["EmployeeID"]));
 			m_DataSet.Relations.Add(new System.Data.DataRelation("EmployeesEmployeeIDEmployeesReportsTo", 
 				m_DataSet.Tables["Employees"].Columns["EmployeeID"],m_DataSet.Tables["Employees"].Columns["ReportsTo"]));
+			// Removing a manager's row must not mark the reports' rows deleted.
+			m_DataSet.Relations["EmployeesEmployeeIDEmployeesReportsTo"].ChildKeyConstraint.DeleteRule = Rule.None;
 			m_DataSet.EnforceConstraints = false;
 			e += new ItemAddedDelegate(ItemAddedHandler);
 		}

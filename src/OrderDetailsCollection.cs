@@ -250,8 +250,8 @@ namespace DIALOG
 		void Init ()
 		{
 			this.m_DataSet = new DataSet();
-			this.m_DataSet.Tables.Add("OrderDetails");
-			this.m_BaseTable = this.m_DataSet.Tables["OrderDetails"];
+			this.m_DataSet.Tables.Add("Order Details");
+			this.m_BaseTable = this.m_DataSet.Tables["Order Details"];
 			ArrayList primaryKeys = new ArrayList();
 			DataColumn [] cols;
 			DataColumn tableColumnMemo = new DataColumn();
@@ -260,32 +260,32 @@ namespace DIALOG
 			tableColumnMemo.Unique = true;
 			tableColumnMemo.AllowDBNull = false;
 			primaryKeys.Add(tableColumnMemo);
-			this.m_DataSet.Tables["OrderDetails"].Columns.Add(tableColumnMemo);
+			this.m_DataSet.Tables["Order Details"].Columns.Add(tableColumnMemo);
 			DataColumn tableColumnMemo0 = new DataColumn();
 			tableColumnMemo0.ColumnName = "ProductID";
 			tableColumnMemo0.DataType = typeof(System.Int32);
 			tableColumnMemo0.Unique = true;
 			tableColumnMemo0.AllowDBNull = false;
 			primaryKeys.Add(tableColumnMemo0);
-			this.m_DataSet.Tables["OrderDetails"].Columns.Add(tableColumnMemo0);
+			this.m_DataSet.Tables["Order Details"].Columns.Add(tableColumnMemo0);
 			DataColumn tableColumnMemo1 = new DataColumn();
 			tableColumnMemo1.ColumnName = "UnitPrice";
 			tableColumnMemo1.DataType = typeof(System.Decimal);
 			tableColumnMemo1.AllowDBNull = false;
-			this.m_DataSet.Tables["OrderDetails"].Columns.Add(tableColumnMemo1);
+			this.m_DataSet.Tables["Order Details"].Columns.Add(tableColumnMemo1);
 			DataColumn tableColumnMemo2 = new DataColumn();
 			tableColumnMemo2.ColumnName = "Quantity";
 			tableColumnMemo2.DataType = typeof(System.Int16);
 			tableColumnMemo2.AllowDBNull = false;
-			this.m_DataSet.Tables["OrderDetails"].Columns.Add(tableColumnMemo2);
+			this.m_DataSet.Tables["Order Details"].Columns.Add(tableColumnMemo2);
 			DataColumn tableColumnMemo3 = new DataColumn();
 			tableColumnMemo3.ColumnName = "Discount";
 			tableColumnMemo3.DataType = typeof(System.Single);
 			tableColumnMemo3.AllowDBNull = false;
-			this.m_DataSet.Tables["OrderDetails"].Columns.Add(tableColumnMemo3);
+			this.m_DataSet.Tables["Order Details"].Columns.Add(tableColumnMemo3);
 			cols = new DataColumn[primaryKeys.Count];
 			primaryKeys.CopyTo(cols);
-			this.m_DataSet.Tables["OrderDetails"].PrimaryKey = cols;
+			this.m_DataSet.Tables["Order Details"].PrimaryKey = cols;
 			this.m_DataSet.Tables.Add("Orders");
 			primaryKeys = new ArrayList();
 			DataColumn tableColumnMemo4 = new DataColumn();
@@ -406,8 +406,8 @@ namespace DIALOG
 			cols = new DataColumn[primaryKeys.Count];
 			primaryKeys.CopyTo(cols);
 			this.m_DataSet.Tables["Products"].PrimaryKey = cols;
-			this.m_DataSet.Relations.Add(new DataRelation("OrdersOrderIDOrderDetailsOrderID",m_DataSet.Tables["Orders"].Columns["OrderID"],m_DataSet.Tables["OrderDetails"].Columns["OrderID"]));
-			this.m_DataSet.Relations.Add(new DataRelation("ProductsProductIDOrderDetailsProductID",m_DataSet.Tables["Products"].Columns["ProductID"],m_DataSet.Tables["OrderDetails"].Columns["ProductID"]));
+			this.m_DataSet.Relations.Add(new DataRelation("OrdersOrderIDOrderDetailsOrderID",m_DataSet.Tables["Orders"].Columns["OrderID"],m_DataSet.Tables["Order Details"].Columns["OrderID"]));
+			this.m_DataSet.Relations.Add(new DataRelation("ProductsProductIDOrderDetailsProductID",m_DataSet.Tables["Products"].Columns["ProductID"],m_DataSet.Tables["Order Details"].Columns["ProductID"]));
 			this.m_DataSet.EnforceConstraints = false;
 			this.ItemAdded+=new ItemAddedDelegate(ItemAddedHandler);
 		}

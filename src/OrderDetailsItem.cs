@@ -393,7 +393,7 @@ namespace DIALOG
 		internal DataSet GetDataSet()
 		{
 			DataSet dataSet = this.m_Collection.DataSet.Clone();
-			dataSet.Tables["OrderDetails"].ImportRow(this.m_DataRow);
+			dataSet.Tables["Order Details"].ImportRow(this.m_DataRow);
 			return dataSet;
 		}
 

@@ -342,7 +342,7 @@ namespace DIALOG
                 m_DataSet.Tables["Orders"].PrimaryKey = pkc1;
             }
             {
-                m_DataSet.Tables.Add("OrderDetails");
+                m_DataSet.Tables.Add("Order Details");
                 ArrayList pk2 = new ArrayList();
                 DataColumn[] pkc2;
                 DataColumn c15 = new DataColumn();
@@ -351,32 +351,32 @@ namespace DIALOG
                 c15.Unique = true;
                 c15.AllowDBNull = false;
                 pk2.Add(c15);
-                m_DataSet.Tables["OrderDetails"].Columns.Add(c15);
+                m_DataSet.Tables["Order Details"].Columns.Add(c15);
                 DataColumn c16 = new DataColumn();
                 c16.ColumnName = "ProductID";
                 c16.DataType = typeof(int);
                 c16.Unique = true;
                 c16.AllowDBNull = false;
                 pk2.Add(c16);
-                m_DataSet.Tables["OrderDetails"].Columns.Add(c16);
+                m_DataSet.Tables["Order Details"].Columns.Add(c16);
                 DataColumn c17 = new DataColumn();
                 c17.ColumnName = "UnitPrice";
                 c17.DataType = typeof(decimal);
                 c17.AllowDBNull = false;
-                m_DataSet.Tables["OrderDetails"].Columns.Add(c17);
+                m_DataSet.Tables["Order Details"].Columns.Add(c17);
                 DataColumn c18 = new DataColumn();
                 c18.ColumnName = "Quantity";
                 c18.DataType = typeof(Int16);
                 c18.AllowDBNull = false;
-                m_DataSet.Tables["OrderDetails"].Columns.Add(c18);
+                m_DataSet.Tables["Order Details"].Columns.Add(c18);
                 DataColumn c19 = new DataColumn();
                 c19.ColumnName = "Discount";
                 c19.DataType = typeof(float);
                 c19.AllowDBNull = false;
-                m_DataSet.Tables["OrderDetails"].Columns.Add(c19);
+                m_DataSet.Tables["Order Details"].Columns.Add(c19);
                 pkc2 = new DataColumn[pk2.Count];
                 pk2.CopyTo(pkc2);
-                m_DataSet.Tables["OrderDetails"].PrimaryKey = pkc2;
+                m_DataSet.Tables["Order Details"].PrimaryKey = pkc2;
             }
             {
                 m_DataSet.Tables.Add("Customers");
@@ -556,7 +556,7 @@ namespace DIALOG
 					(
 						"OrdersOrderIDOrderDetailsOrderID",
 						m_DataSet.Tables["Orders"].Columns["OrderID"],
-						m_DataSet.Tables["OrderDetails"].Columns["OrderID"]
+						m_DataSet.Tables["Order Details"].Columns["OrderID"]
 					)
 				);
 				m_DataSet.Relations.Add

@@ -733,7 +733,7 @@ namespace DIALOG
 			dataSet.Tables["Orders"].ImportRow(m_DataRow);
 			DataRow[] childRows = m_DataRow.GetChildRows("OrdersOrderIDOrderDetailsOrderID");
 			for (int i = 0; i < childRows.Length; i++)
-				dataSet.Tables["OrderDetails"].ImportRow(childRows[i]);
+				dataSet.Tables["Order Details"].ImportRow(childRows[i]);
 			return dataSet;
 		}
 

@@ -441,7 +441,7 @@ namespace DIALOG {
 
 			m_DataSet.Tables["Products"].PrimaryKey = columnArray;
 			
-			m_DataSet.Tables.Add("OrderDetails");
+			m_DataSet.Tables.Add("Order Details");
 
 			tempColumnArray = new ArrayList();
 
@@ -458,7 +458,7 @@ namespace DIALOG {
 			
 			tempColumnArray.Add(dataColumn);
 
-			m_DataSet.Tables["OrderDetails"].Columns.Add(dataColumn);
+			m_DataSet.Tables["Order Details"].Columns.Add(dataColumn);
 			
 
 			dataColumn = new DataColumn();
@@ -474,7 +474,7 @@ namespace DIALOG {
 			
 			tempColumnArray.Add(dataColumn);
 
-			m_DataSet.Tables["OrderDetails"].Columns.Add(dataColumn);
+			m_DataSet.Tables["Order Details"].Columns.Add(dataColumn);
 			
 
 			dataColumn = new DataColumn();
@@ -486,7 +486,7 @@ namespace DIALOG {
 			dataColumn.AllowDBNull = false;
 
 			
-			m_DataSet.Tables["OrderDetails"].Columns.Add(dataColumn);
+			m_DataSet.Tables["Order Details"].Columns.Add(dataColumn);
 			
 
 			dataColumn = new DataColumn();
@@ -498,7 +498,7 @@ namespace DIALOG {
 			dataColumn.AllowDBNull = false;
 
 			
-			m_DataSet.Tables["OrderDetails"].Columns.Add(dataColumn);
+			m_DataSet.Tables["Order Details"].Columns.Add(dataColumn);
 			
 
 			dataColumn = new DataColumn();
@@ -510,13 +510,13 @@ namespace DIALOG {
 			dataColumn.AllowDBNull = false;
 
 			
-			m_DataSet.Tables["OrderDetails"].Columns.Add(dataColumn);
+			m_DataSet.Tables["Order Details"].Columns.Add(dataColumn);
 			
 			columnArray = new DataColumn[tempColumnArray.Count];
 
 			tempColumnArray.CopyTo(columnArray);
 
-			m_DataSet.Tables["OrderDetails"].PrimaryKey = columnArray;
+			m_DataSet.Tables["Order Details"].PrimaryKey = columnArray;
 			
 
 			m_DataSet.Tables.Add("Categories");
@@ -730,7 +730,7 @@ namespace DIALOG {
 
 			dataRelation = new DataRelation("ProductsProductIDOrderDetailsProductID",
 				m_DataSet.Tables["Products"].Columns["ProductID"],
-				m_DataSet.Tables["OrderDetails"].Columns["ProductID"]);
+				m_DataSet.Tables["Order Details"].Columns["ProductID"]);
 
 			m_DataSet.Relations.Add(dataRelation);
 			

@@ -699,7 +699,7 @@ namespace DIALOG {
 			relatedRows = this.DataRow.GetChildRows("ProductsProductIDOrderDetailsProductID");
 
 			for(int i=0; i < relatedRows.Length; i++)
-				ds.Tables["OrderDetails"].ImportRow(relatedRows[i]);
+				ds.Tables["Order Details"].ImportRow(relatedRows[i]);
 
 			return ds;
 		}
