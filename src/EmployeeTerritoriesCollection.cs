@@ -1,336 +1,361 @@
-namespace DIALOG {
-	using System;
-	using System.Data;
-	using System.Collections;
-	using DIALOG.Framework;
-	using DIALOG.Framework.SQLServer;
+using System;
+using System.Data;
+using System.Collections;
+using System.Xml.Serialization;
+using DIALOG.Framework.SQLServer;
+using DIALOG.Framework;
 
-	/// <summary>
-	///The Employee Territories Collection object.
-	/// </summary>
-	public class EmployeeTerritoriesCollection : System.Collections.CollectionBase, DIALOG.Framework.IDataCollection {
-		private event ItemAddedDelegate e;
-		private DataSet m_DataSet;
-		private DataTable m_BaseTable;
-		// Active parent
-		private IDataItem m_ParentItem;
+namespace DIALOG
+{
+	public class EmployeeTerritoriesCollection : System.Collections.CollectionBase, DIALOG.Framework.IDataCollection
+	{
+		DataSet IDataCollection.DataSet { get {return this.DataSet;} set {this.DataSet=value;} }
+		DataTable IDataCollection.BaseTable { get {return this.BaseTable;} set {this.BaseTable=value;} }
+		IList IDataCollection.Items {get {return this.Items;}}
+		IDataItem IDataCollection.ParentItem { get {return this.ParentItem;} set {this.ParentItem=value;} }
 
-		private string m_Filter;
-		
-		#region Constructors
-		public EmployeeTerritoriesCollection() {
+		private DataSet m_DataSet = null;
+		private DataTable m_BaseTable = null;
+		private IDataItem m_ParentItem = null;
+		private string m_Filter = null;
+
+		public EmployeeTerritoriesCollection()
+		{
 			Init();
 		}
 
-		public EmployeeTerritoriesCollection(EmployeeTerritoriesCollection collection) {
+		public EmployeeTerritoriesCollection(EmployeeTerritoriesCollection collection)
+		{
 			Init();
-			if(collection != null) {
-				string query;
-				QueryHelper queryHelper = new QueryHelper(collection);
-				if(collection.Filter == null) {
-					query = queryHelper.BuildAdHocSelect();
-				}
-				else {
-					query = queryHelper.BuildAdHocSelectAll() + " " + collection.Filter;
-				}
-				if(query.Length > 0) {
-					DataAccessHelper.SelectInto(query, m_BaseTable);
-					for(int rowIndex = 0; rowIndex < BaseTable.Rows.Count; rowIndex++) {
-						Add(new EmployeeTerritoriesItem(m_BaseTable.Rows[rowIndex], this));
-					}
+			if(collection != null)
+			{
+				QueryHelper query = new QueryHelper(collection);
+				string sql;
+				if(collection.Filter == null)
+					sql = query.BuildAdHocSelect();
+				else
+					sql = query.BuildAdHocSelectAll() + " " + collection.Filter;
+
+				if(sql.Length > 0)
+				{
+					DataAccessHelper.SelectInto(sql,this.m_BaseTable);
+					for(int x=0;x<this.BaseTable.Rows.Count;x++)
+						this.Add(new EmployeeTerritoriesItem(this.m_BaseTable.Rows[x],this));
 				}
 			}
 		}
 
-		#endregion
-		
-		#region Methods and Properties
-		/// <summary>
-		/// The Filter is used in Select and SelectAll statements.  All filter text
-		/// is placed after the WHERE clause.
-		/// </summary>
-		public string Filter {
-			get {
-				return m_Filter;
-			}
-			set {
-				m_Filter = value;
-			}
-		}
-		public EmployeeTerritoriesItem this[int index] {
-			get {
-				return (EmployeeTerritoriesItem)base.List[index];
-			}
+		public string Filter
+		{
+			set {m_Filter = value;}
+			get {return m_Filter;}
 		}
 
-		public int Add(EmployeeTerritoriesItem item) {
+		public EmployeeTerritoriesItem this[int index]
+		{
+			get {return (EmployeeTerritoriesItem)this.List[index];}
+		}
+
+		public int Add(EmployeeTerritoriesItem item)
+		{
 			int index = -1;
-			// Check for duplicates
-			if(!base.List.Contains(item)) {
-				/* This will set any parent relations of this item so 
-				that the relationship of active data is kept intact. */
-				for(int i = 0; i < BaseTable.ParentRelations.Count; i++) {
-					DataRelation relation = BaseTable.ParentRelations[i];
+			if(!this.List.Contains(item))
+			{
+				for(int x=0;x<this.BaseTable.ParentRelations.Count;x++)
+				{
+					DataRelation relation = this.BaseTable.ParentRelations[x];
 					DataTable parentTable = relation.ParentTable;
-					for(int rowIndex = 0; rowIndex < parentTable.Rows.Count; rowIndex++) {
-						DataRow parentRow = parentTable.Rows[rowIndex];
-						for(int parentColumnIndex = 0; parentColumnIndex < relation.ParentColumns.Length; parentColumnIndex++) {
-							DataColumn parentColumn = relation.ParentColumns[parentColumnIndex];
-							DataColumn childColumn = relation.ChildColumns[parentColumnIndex];
-							item.DataRow[childColumn.ColumnName] = parentRow[parentColumn];
+					for(int y=0;y<parentTable.Rows.Count;y++)
+					{
+						DataRow parentRow = parentTable.Rows[y];
+						for(int z=0;z<relation.ParentColumns.Length;z++)
+						{
+							DataColumn parent = relation.ParentColumns[z];
+							DataColumn child = relation.ChildColumns[z];
+							item.DataRow[child.ColumnName] = parentRow[parent];
 						}
 					}
 				}
-				MergeHelper.Merge(item, m_DataSet);
-
-				index = base.List.Add(item);
-				e(item);
+				MergeHelper.Merge(item,this.m_DataSet);
+				index = this.List.Add(item);
+				this.ItemAdded(item);
 			}
-			else {
-				index = base.List.IndexOf(item);
-			}
+			else
+				index = this.List.IndexOf(item);
 			return index;
 		}
 
-		public bool Contains(EmployeeTerritoriesItem item) {
-			return base.List.Contains(item);
+		public bool Contains(EmployeeTerritoriesItem item)
+		{
+			return this.List.Contains(item);
 		}
 
-		public int IndexOf(EmployeeTerritoriesItem item) {
-			return base.List.IndexOf(item);
+		public int IndexOf(EmployeeTerritoriesItem item)
+		{
+			return this.List.IndexOf(item);
 		}
 
-		public void Remove(EmployeeTerritoriesItem item) {
-			base.List.Remove(item);
+		public void Remove(EmployeeTerritoriesItem item)
+		{
+			this.List.Remove(item);
 		}
 
-		public EmployeeTerritoriesItem NewEmployeeTerritoriesItem() {
+		public EmployeeTerritoriesItem NewEmployeeTerritoriesItem()
+		{
 			EmployeeTerritoriesItem item = new EmployeeTerritoriesItem();
-			Add(item);
+			this.Add(item);
 			return item;
 		}
-		
-		/// <summary>
-		/// Save performs an atomic save that saves the employeeterritories collection
-		/// to the underlying data source.
-		/// </summary>
-		public void Save(bool cascade) {
-			DataAccessHelper.Save(this, cascade);
+
+		public void Save(bool cascade)
+		{
+			DataAccessHelper.Save(this,cascade);
 		}
-		/// <summary>
-		/// The Delete method will atomically delete all items in the
-		/// collection.
-		/// </summary>
-		public void Delete(bool cascade) {
-			for(int i = 0; i < base.Count; i++) {
-				DIALOG.Framework.IDataItem item = this[i];
+
+		public void Delete(bool cascade)
+		{
+			for(int x=0;x<this.Count;x++)
+			{
+				IDataItem item = this[x];
 				item.DataRow.Delete();
 			}
-			 
-			DataAccessHelper.Save(this, cascade);
+			DataAccessHelper.Save(this,cascade);
 		}
 
-		/// <summary>
-		/// The Select method populates the collection using a query created by 
-		/// matching all non NULL values to the corresponding properties in the
-		/// collection. NULL values are used as wildcard characters. Property 
-		/// values of true for string properties are only matched against the
-		/// beginning of that field.
-		/// </summary>
-		public void Select() {
-			string query;
-			QueryHelper queryHelper = new QueryHelper(this);
-			if(Filter == null) {
-				query = queryHelper.BuildAdHocSelect();
-			}
-			else {
-				query = queryHelper.BuildAdHocSelectAll() + " " + Filter;
-			}
-			base.Clear();
-			if(query.Length > 0) {
-				DataAccessHelper.SelectInto(query, m_BaseTable);
-				for(int rowIndex = 0; rowIndex < BaseTable.Rows.Count; rowIndex++) {
-					Add(new EmployeeTerritoriesItem(m_BaseTable.Rows[rowIndex], this));
-				}
+		public void Select()
+		{
+			QueryHelper query = new QueryHelper(this);
+			string sql;
+			if(Filter == null)
+				sql = query.BuildAdHocSelect();
+			else
+				sql = query.BuildAdHocSelectAll() + " " + Filter;
+
+			this.Clear();
+			if(sql.Length > 0)
+			{
+				DataAccessHelper.SelectInto(sql,this.m_BaseTable);
+				for(int x=0;x<this.BaseTable.Rows.Count;x++)
+					this.Add(new EmployeeTerritoriesItem(this.m_BaseTable.Rows[x],this));
 			}
 		}
 
-		/// <summary>
-		///The SelectAll method unconditionally populates the collection
-		///with the entire contents from the underlying data source.
-		/// </summary>
-		public void SelectAll() {
-			string query = new QueryHelper(this).BuildAdHocSelectAll();		
-			DataAccessHelper.SelectInto(query, m_BaseTable);
-			for(int rowIndex = 0; rowIndex < m_BaseTable.Rows.Count; rowIndex++) {
-				Add(new EmployeeTerritoriesItem(m_BaseTable.Rows[rowIndex], this));
-			}
+		public void SelectAll()
+		{
+			QueryHelper query = new QueryHelper(this);
+			string sql;
+			sql = query.BuildAdHocSelectAll();
+
+			DataAccessHelper.SelectInto(sql,this.m_BaseTable);
+			for(int x=0;x<this.m_BaseTable.Rows.Count;x++)
+				this.Add(new EmployeeTerritoriesItem(this.m_BaseTable.Rows[x],this));
 		}
 
-		#endregion
-
-		#region Internal Methods and Properties
-		internal DataSet DataSet {
-			get {
-				return m_DataSet;
-			}
-			set {
-				m_DataSet = value;
-			}
+		internal DataSet DataSet
+		{
+			get{return this.m_DataSet;}
+			set{this.m_DataSet = value;}
 		}
 
-		internal DataTable BaseTable {
-			get {
-				return m_BaseTable;
-			}
-			set {
-				m_BaseTable = value;
-			}
+		internal DataTable BaseTable
+		{
+			get{return this.m_BaseTable;}
+			set{this.m_BaseTable = value;}
 		}
-		/// <summary>
-		/// Access the items in the collection
-		/// </summary>
-		internal IList Items {
-			get {
-				return base.List;
-			}
+
+		internal IList Items
+		{
+			get{return this.List;}
 		}
-		/// <summary>
-		/// Access Parent item
-		/// </summary>
-		internal IDataItem ParentItem {
-			get {
-				return m_ParentItem;
-			}
-			set {
-				m_ParentItem = value;
-			}
+
+		internal IDataItem ParentItem
+		{
+			get{return this.m_ParentItem;}
+			set{this.m_ParentItem = value;}
 		}
-		/// <summary>
-		/// The ItemAdded delegate informs parent items that an item has
-		/// been added to the collection.
-		/// </summary>
-		internal event ItemAddedDelegate ItemAdded {
-			add {
-				e += value;
-			}
-			remove {
-				e -= value;
-			}
+
+		internal event ItemAddedDelegate ItemAdded;
+
+		protected override void OnRemove(int index,object value)
+		{
+			IDataItem item = (IDataItem)value;
+			this.m_BaseTable.Rows.Remove(item.DataRow);
 		}
-		#endregion
 
-		#region Overrides
-		protected override void OnRemove(int index, object value) {
-			DIALOG.Framework.IDataItem item = (DIALOG.Framework.IDataItem)value;
-			// Remove DataRow from DataTable
-			m_BaseTable.Rows.Remove(item.DataRow);
+		protected override void OnClear()
+		{
+			for(int x=0;x<this.Count;x++)
+				this.BaseTable.Rows.Remove(this[x].DataRow);
 		}
-		protected override void OnClear() {
-			for(int i = 0; i < base.Count; i++) {
-				// Remove DataRow from DataTable
-				BaseTable.Rows.Remove(this[i].DataRow);
-			}
-		}
-		#endregion
 
-		#region Private Methods and Properties
-		private void Init() {
-			m_DataSet = new DataSet();	
-			m_DataSet.Tables.Add("EmployeeTerritories");
-			m_BaseTable = m_DataSet.Tables["EmployeeTerritories"];
-				
-			ArrayList tempList = new ArrayList();
-				
-			// Construct Schema
-			DataColumn parameter;
+		private void Init()
+		{
+			this.m_DataSet = new DataSet();
 
-
-
-			parameter = new DataColumn();
-			parameter.ColumnName = "EmployeeID";
-			parameter.DataType = typeof(System.Int32);
-
-
-
-
-			// SPECIFICATIONS FOR PRIMARY KEY
-			// DataColumn.AutoIncrement = False
-			// DataColumn.Unique        = True
-			// DataColumn.Nullable      = False
-			parameter.Unique = true;
-			parameter.AllowDBNull = false;
-
-
-			tempList.Add(parameter);
-			m_DataSet.Tables["EmployeeTerritories"].Columns.Add(parameter);
-
-
-			parameter = new DataColumn();
-			parameter.ColumnName = "TerritoryID";
-			parameter.DataType = typeof(System.String);
-
-
-			// SPECIFICATIONS FOR PRIMARY KEY
-			// DataColumn.AutoIncrement = False
-			// DataColumn.Unique        = True
-			// DataColumn.Nullable      = False
-			parameter.Unique = true;
-			parameter.AllowDBNull = false;
-
-			tempList.Add(parameter);
-			m_DataSet.Tables["EmployeeTerritories"].Columns.Add(parameter);
-
-			DataColumn[] pkParameter = new DataColumn[tempList.Count];
-			tempList.CopyTo(pkParameter);
-			m_DataSet.Tables["EmployeeTerritories"].PrimaryKey = pkParameter;
-
+			this.m_DataSet.Tables.Add("EmployeeTerritories");
+			this.m_BaseTable = this.m_DataSet.Tables["EmployeeTerritories"];
+			ArrayList keyColumns = new ArrayList();
 			
-			m_DataSet.Relations.Add(new System.Data.DataRelation("EmployeesEmployeeIDEmployeeTerritoriesEmployeeID", 
-				m_DataSet.Tables["Employees"].Columns["EmployeeID"],m_DataSet.Tables["EmployeeTerritories"].Columns["EmployeeID"]));
-			m_DataSet.Relations.Add(new System.Data.DataRelation("TerritoriesTerritoryIDEmployeeTerritoriesTerritoryID", 
-				m_DataSet.Tables["Territories"].Columns["TerritoryID"],m_DataSet.Tables["EmployeeTerritories"].Columns["TerritoryID"]));
+			DataColumn dc0 = new DataColumn();
+			dc0.ColumnName = "EmployeeID";
+			dc0.DataType = typeof(System.Int32);
+			dc0.Unique = true;
+			dc0.AllowDBNull = false;
+			keyColumns.Add(dc0);
+			this.m_DataSet.Tables["EmployeeTerritories"].Columns.Add(dc0);
+
+			DataColumn dc1 = new DataColumn();
+			dc1.ColumnName = "TerritoryID";
+			dc1.DataType = typeof(System.String);
+			dc1.Unique = true;
+			dc1.AllowDBNull = false;
+			keyColumns.Add(dc1);
+			this.m_DataSet.Tables["EmployeeTerritories"].Columns.Add(dc1);
+			
+			DataColumn[] keys = new DataColumn[keyColumns.Count];
+			keyColumns.CopyTo(keys);
+			this.m_DataSet.Tables["EmployeeTerritories"].PrimaryKey = keys;
+			
+			this.m_DataSet.Tables.Add("Employees");
+			keyColumns = new ArrayList();
+			
+			DataColumn dc3 = new DataColumn();
+			dc3.ColumnName = "EmployeeID";
+			dc3.DataType = typeof(System.Int32);
+			dc3.AutoIncrement = true;
+			dc3.AutoIncrementSeed = -1;
+			dc3.AutoIncrementStep = -1;
+			dc3.Unique = true;
+			dc3.AllowDBNull = false;
+			keyColumns.Add(dc3);
+			this.m_DataSet.Tables["Employees"].Columns.Add(dc3);
+
+			DataColumn dc4 = new DataColumn();
+			dc4.ColumnName = "LastName";
+			dc4.DataType = typeof(System.String);
+			dc4.AllowDBNull = false;
+			this.m_DataSet.Tables["Employees"].Columns.Add(dc4);
+
+			DataColumn dc5 = new DataColumn();
+			dc5.ColumnName = "FirstName";
+			dc5.DataType = typeof(System.String);
+			dc5.AllowDBNull = false;
+			this.m_DataSet.Tables["Employees"].Columns.Add(dc5);
+
+			DataColumn dc6 = new DataColumn();
+			dc6.ColumnName = "Title";
+			dc6.DataType = typeof(System.String);
+			this.m_DataSet.Tables["Employees"].Columns.Add(dc6);
+
+			DataColumn dc7 = new DataColumn();
+			dc7.ColumnName = "TitleOfCourtesy";
+			dc7.DataType = typeof(System.String);
+			this.m_DataSet.Tables["Employees"].Columns.Add(dc7);
+
+			DataColumn dc8 = new DataColumn();
+			dc8.ColumnName = "BirthDate";
+			dc8.DataType = typeof(System.DateTime);
+			this.m_DataSet.Tables["Employees"].Columns.Add(dc8);
+
+			DataColumn dc9 = new DataColumn();
+			dc9.ColumnName = "HireDate";
+			dc9.DataType = typeof(System.DateTime);
+			this.m_DataSet.Tables["Employees"].Columns.Add(dc9);
+
+			DataColumn dc10 = new DataColumn();
+			dc10.ColumnName = "Address";
+			dc10.DataType = typeof(System.String);
+			this.m_DataSet.Tables["Employees"].Columns.Add(dc10);
+
+			DataColumn dc11 = new DataColumn();
+			dc11.ColumnName = "City";
+			dc11.DataType = typeof(System.String);
+			this.m_DataSet.Tables["Employees"].Columns.Add(dc11);
+
+			DataColumn dc12 = new DataColumn();
+			dc12.ColumnName = "Region";
+			dc12.DataType = typeof(System.String);
+			this.m_DataSet.Tables["Employees"].Columns.Add(dc12);
+
+			DataColumn dc13 = new DataColumn();
+			dc13.ColumnName = "PostalCode";
+			dc13.DataType = typeof(System.String);
+			this.m_DataSet.Tables["Employees"].Columns.Add(dc13);
+
+			DataColumn dc14 = new DataColumn();
+			dc14.ColumnName = "Country";
+			dc14.DataType = typeof(System.String);
+			this.m_DataSet.Tables["Employees"].Columns.Add(dc14);
+
+			DataColumn dc15 = new DataColumn();
+			dc15.ColumnName = "HomePhone";
+			dc15.DataType = typeof(System.String);
+			this.m_DataSet.Tables["Employees"].Columns.Add(dc15);
+
+			DataColumn dc16 = new DataColumn();
+			dc16.ColumnName = "Extension";
+			dc16.DataType = typeof(System.String);
+			this.m_DataSet.Tables["Employees"].Columns.Add(dc16);
+
+			DataColumn dc17 = new DataColumn();
+			dc17.ColumnName = "Photo";
+			dc17.DataType = typeof(System.Byte[]);
+			this.m_DataSet.Tables["Employees"].Columns.Add(dc17);
+
+			DataColumn dc18 = new DataColumn();
+			dc18.ColumnName = "Notes";
+			dc18.DataType = typeof(System.String);
+			this.m_DataSet.Tables["Employees"].Columns.Add(dc18);
+
+			DataColumn dc19 = new DataColumn();
+			dc19.ColumnName = "ReportsTo";
+			dc19.DataType = typeof(System.Int32);
+			this.m_DataSet.Tables["Employees"].Columns.Add(dc19);
+
+			DataColumn dc20 = new DataColumn();
+			dc20.ColumnName = "PhotoPath";
+			dc20.DataType = typeof(System.String);
+			this.m_DataSet.Tables["Employees"].Columns.Add(dc20);
+			
+			keys = new DataColumn[keyColumns.Count];
+			keyColumns.CopyTo(keys);
+			this.m_DataSet.Tables["Employees"].PrimaryKey = keys;
+			
+			this.m_DataSet.Tables.Add("Territories");
+			keyColumns = new ArrayList();
+			
+			DataColumn dc22 = new DataColumn();
+			dc22.ColumnName = "TerritoryID";
+			dc22.DataType = typeof(System.String);
+			dc22.Unique = true;
+			dc22.AllowDBNull = false;
+			keyColumns.Add(dc22);
+			this.m_DataSet.Tables["Territories"].Columns.Add(dc22);
+
+			DataColumn dc23 = new DataColumn();
+			dc23.ColumnName = "TerritoryDescription";
+			dc23.DataType = typeof(System.String);
+			dc23.AllowDBNull = false;
+			this.m_DataSet.Tables["Territories"].Columns.Add(dc23);
+
+			DataColumn dc24 = new DataColumn();
+			dc24.ColumnName = "RegionID";
+			dc24.DataType = typeof(System.Int32);
+			dc24.AllowDBNull = false;
+			this.m_DataSet.Tables["Territories"].Columns.Add(dc24);
+			
+			keys = new DataColumn[keyColumns.Count];
+			keyColumns.CopyTo(keys);
+			this.m_DataSet.Tables["Territories"].PrimaryKey = keys;
+			
+			this.m_DataSet.Relations.Add(new DataRelation("EmployeesEmployeeIDEmployeeTerritoriesEmployeeID",this.m_DataSet.Tables["Employees"].Columns["EmployeeID"],this.m_DataSet.Tables["EmployeeTerritories"].Columns["EmployeeID"]));
+			this.m_DataSet.Relations.Add(new DataRelation("TerritoriesTerritoryIDEmployeeTerritoriesTerritoryID",this.m_DataSet.Tables["Territories"].Columns["TerritoryID"],this.m_DataSet.Tables["EmployeeTerritories"].Columns["TerritoryID"]));
 			m_DataSet.EnforceConstraints = false;
-			e += new ItemAddedDelegate(ItemAddedHandler);
-		}
-		private void ItemAddedHandler(IDataItem item) {}
-		#endregion
-
-		#region IDataCollection Members
-
-		DataSet DIALOG.Framework.IDataCollection.DataSet {
-			get {
-				return this.DataSet;
-			}
-			set {
-				this.DataSet = value;
-			}
+			this.ItemAdded += new ItemAddedDelegate(this.ItemAddedHandler);
 		}
 
-		DataTable DIALOG.Framework.IDataCollection.BaseTable {
-			get {
-				return this.BaseTable;
-			}
-			set {
-				this.BaseTable = value;
-			}
+		private void ItemAddedHandler(IDataItem item)
+		{
 		}
-
-		IList DIALOG.Framework.IDataCollection.Items {
-			get {
-				return this.Items;
-			}
-		}
-
-		IDataItem DIALOG.Framework.IDataCollection.ParentItem {
-			get {
-				return this.ParentItem;
-			}
-			set {
-				this.ParentItem = value;
-			}
-		}
-
-		#endregion
 	}
 }

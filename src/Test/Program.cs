@@ -34,6 +34,9 @@ namespace Test
 			// the word "where".
 			collection.Filter = "where lastname like 'd%'";
 			collection.Select();
+
+			for(int i=0; i<collection.Count; i++)
+				Console.WriteLine(collection[i].FirstName + " " + collection[i].LastName);
 		}
 	}
 }
