@@ -1,0 +1,106 @@
+using System;
+using Xunit;
+
+namespace DIALOG.Tests
+{
+	/// <summary>The rules and branches the jobs rest on.</summary>
+	public class RuleTests : Database
+	{
+		[Fact]
+		public void QueryByExampleJoinsAnItemsValuesBindsQuotesAndSkipsLocalKeys()
+		{
+			CustomersCollection berlin = new CustomersCollection();
+			CustomersItem example = berlin.NewCustomersItem();
+			example.Country = "Germany";
+			example.City = "Berlin";
+			berlin.Select();
+
+			CustomersCollection quoted = new CustomersCollection();
+			quoted.NewCustomersItem().CompanyName = "B's Beverages";
+			quoted.Select();
+
+			CustomersCollection blank = new CustomersCollection();
+			blank.NewCustomersItem();
+			blank.Select();
+
+			OrdersCollection orders = new OrdersCollection();
+			orders.NewOrdersItem().CustomerID = "ALFKI";
+			orders.Select();
+
+			Assert.Single(berlin);
+			Assert.Equal("ALFKI", berlin[0].CustomerID);
+			Assert.Single(quoted);
+			Assert.Equal("BSBEV", quoted[0].CustomerID);
+			Assert.Empty(blank);
+			Assert.Equal(2, orders.Count);
+		}
+
+		[Fact]
+		public void ItemSelectAndTheCopyConstructorNeedExactlyOneRow()
+		{
+			EmployeesItem london = new EmployeesItem();
+			london.City = "London";
+			EmployeesItem paris = new EmployeesItem();
+			paris.City = "Paris";
+
+			Assert.False(new EmployeesItem(london).IsValid);
+			Assert.False(new EmployeesItem(paris).IsValid);
+			Assert.Throws<Exception>(() => london.Select());
+		}
+
+		[Fact]
+		public void ANewChildTakesTheKeyOfTheParentWhoseCollectionItJoined()
+		{
+			EmployeesCollection employees = new EmployeesCollection();
+			employees.SelectAll();
+			EmployeesItem leverling = employees[2];
+			OrdersItem order = leverling.OrdersCollection.NewOrdersItem();
+			order.CustomerID = "BSBEV";
+			leverling.Save(true);
+
+			Assert.Equal(3L, Scalar("select EmployeeID from Orders where CustomerID = 'BSBEV'"));
+		}
+
+		[Fact]
+		public void ANewEmployeeInALoadedCollectionReportsToNobody()
+		{
+			EmployeesCollection employees = new EmployeesCollection();
+			employees.SelectAll();
+			EmployeesItem employee = employees.NewEmployeesItem();
+			employee.LastName = "Smith";
+			employee.FirstName = "Jane";
+			employees.Save(false);
+
+			Assert.True(employee.ReportsToIsNull());
+			Assert.Equal(DBNull.Value, Scalar("select ReportsTo from Employees where LastName = 'Smith'"));
+		}
+
+		[Fact]
+		public void RemovingAManagerFromACollectionDeletesNoneOfTheReports()
+		{
+			EmployeesCollection employees = new EmployeesCollection();
+			employees.SelectAll();
+			employees.Remove(employees[1]);
+			employees.Save(false);
+
+			employees.NewEmployeesItem().ReportsTo = 5;
+			employees.Filter = "where City = 'London'";
+			employees.Select();
+
+			Assert.Equal(9, Count("Employees"));
+			Assert.Equal(4, employees.Count);
+		}
+
+		[Fact]
+		public void ASaveThatFailsHalfWayLeavesTheDatabaseAsItWas()
+		{
+			CategoriesItem category = new CategoriesItem();
+			category.CategoryName = "Snacks";
+			category.ProductsCollection.NewProductsItem().Discontinued = false;
+
+			Assert.ThrowsAny<Exception>(() => category.Save(true));
+			Assert.Equal(8, Count("Categories"));
+			Assert.Equal(13, Count("Products"));
+		}
+	}
+}
