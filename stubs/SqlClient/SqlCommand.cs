@@ -8,7 +8,7 @@ using Microsoft.Data.Sqlite;
 namespace System.Data.SqlClient
 {
 	/// <summary>A statement, or several, to run on a connection.</summary>
-	public class SqlCommand : IDisposable
+	public class SqlCommand
 	{
 		private SqliteCommand m_Command;
 		private SqlParameterCollection m_Parameters;
@@ -55,12 +55,6 @@ namespace System.Data.SqlClient
 		public int ExecuteNonQuery()
 		{
 			return m_Command.ExecuteNonQuery();
-		}
-
-		/// <summary>Releases the command.</summary>
-		public void Dispose()
-		{
-			m_Command.Dispose();
 		}
 	}
 

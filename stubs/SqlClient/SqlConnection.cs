@@ -65,12 +65,6 @@ namespace System.Data.SqlClient
 		}
 
 		/// <summary>Closes the connection.</summary>
-		public void Close()
-		{
-			m_Connection.Close();
-		}
-
-		/// <summary>Closes the connection.</summary>
 		public void Dispose()
 		{
 			m_Connection.Dispose();
