@@ -13,7 +13,8 @@ namespace DIALOG.Framework
 		/// <para>Makes the row of the item a row of the DataSet and points the item at it.</para>
 		/// <para>A new (added) row becomes a new row of the DataSet's table, with that table's next
 		/// local key; a loaded row takes the place of the row with the same primary key, or is
-		/// imported with its state. The item's collection then points at the DataSet.</para>
+		/// imported with its state. The item's collection then points at the DataSet, and its other
+		/// rows of the item's old DataSet move along by the same rule.</para>
 		/// </summary>
 		/// <param name="item">The item whose row is merged.</param>
 		/// <param name="dataSet">The DataSet that is to hold the row.</param>
@@ -32,6 +33,26 @@ namespace DIALOG.Framework
 				dataSet.Merge(source.Clone(), false, MissingSchemaAction.Add);
 
 			DataTable table = dataSet.Tables[row.Table.TableName];
+			DataRow mergedRow = MergeRow(row, table);
+			item.DataRow = mergedRow;
+
+			// The item's collection points at the DataSet too, so that the item finds its parents and
+			// children in the DataSet that holds its row. The collection's other rows of the same
+			// DataSet come along, so that they keep finding theirs.
+			foreach(IDataItem other in item.Collection.Items)
+				if(other != item && other.DataRow != null && other.DataRow.Table.DataSet == source)
+					other.DataRow = MergeRow(other.DataRow, table);
+			item.Collection.DataSet = dataSet;
+			item.Collection.BaseTable = table;
+			return mergedRow;
+		}
+
+		/// <summary>
+		/// Makes the row a row of the table: an added row becomes a new row, a loaded row takes the
+		/// place of the row with the same primary key, or is imported with its state.
+		/// </summary>
+		private static DataRow MergeRow(DataRow row, DataTable table)
+		{
 			DataRow mergedRow = null;
 
 			if(row.RowState == DataRowState.Added)
@@ -58,11 +79,6 @@ namespace DIALOG.Framework
 					mergedRow = table.Rows[table.Rows.Count - 1];
 				}
 			}
-
-			// The item's collection points at the DataSet too, so that the item finds its parents and
-			// children in the DataSet that holds its row.
-			item.DataRow = mergedRow;
-			item.Collection.DataSet = dataSet;
 			return mergedRow;
 		}
 	}

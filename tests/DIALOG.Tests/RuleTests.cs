@@ -102,5 +102,22 @@ namespace DIALOG.Tests
 			Assert.Equal(8, Count("Categories"));
 			Assert.Equal(13, Count("Products"));
 		}
+		[Fact]
+		public void AParentSetterLeavesTheRestOfALoadedCollectionWorking()
+		{
+			OrdersCollection orders = new OrdersCollection();
+			orders.SelectAll();
+			CustomersItem hanar = new CustomersItem();
+			hanar.CustomerID = "HANAR";
+			hanar.Select();
+			orders[0].CustomersItem = hanar;
+
+			Assert.Equal("Toms Spezialitäten", orders[1].CustomersItem.CompanyName);
+			Assert.Equal("Suyama", orders[1].EmployeesItem.LastName);
+			orders[1].Freight = 99;
+			orders.Save(false);
+			Assert.Equal("HANAR", Scalar("select CustomerID from Orders where OrderID = 10248"));
+			Assert.Equal(99.0, Convert.ToDouble(Scalar("select Freight from Orders where OrderID = 10249")));
+		}
 	}
 }
