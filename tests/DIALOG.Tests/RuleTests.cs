@@ -119,5 +119,33 @@ namespace DIALOG.Tests
 			Assert.Equal("HANAR", Scalar("select CustomerID from Orders where OrderID = 10248"));
 			Assert.Equal(99.0, Convert.ToDouble(Scalar("select Freight from Orders where OrderID = 10249")));
 		}
+		[Fact]
+		public void DeletingWithoutCascadeClearsTheChildReferencesOrRollsBack()
+		{
+			SuppliersItem supplier = new SuppliersItem();
+			supplier.SupplierID = 24;
+			supplier.Select();
+			supplier.Delete(false);
+			ProductsItem product = new ProductsItem();
+			product.ProductID = 51;
+			product.Select();
+			ShippersItem shipper = new ShippersItem();
+			shipper.ShipperID = 2;
+			shipper.Select();
+			shipper.Delete(false);
+			OrdersItem shipped = new OrdersItem();
+			shipped.OrderID = 10692;
+			shipped.Select();
+			OrdersItem order = new OrdersItem();
+			order.OrderID = 10248;
+			order.Select();
+
+			Assert.Equal(0, Count("Suppliers where SupplierID = 24"));
+			Assert.True(product.SupplierIDIsNull());
+			Assert.True(shipped.ShipViaIsNull());
+			Assert.ThrowsAny<Exception>(() => order.Delete(false));
+			Assert.Equal(1, Count("Orders where OrderID = 10248"));
+			Assert.Equal(3, Count("[Order Details] where OrderID = 10248"));
+		}
 	}
 }

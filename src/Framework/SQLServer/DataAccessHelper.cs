@@ -162,6 +162,8 @@ namespace DIALOG.Framework.SQLServer
 					if(m_Cascade)
 						foreach(IDataCollection collection in item.ActiveCollections.ToArray())
 							SaveCollection(collection);
+					else
+						ClearChildReferences(item);
 					Write(item, owner);
 					if(m_Cascade)
 						foreach(IDataItem parent in item.ActiveParents.ToArray())
@@ -201,6 +203,30 @@ namespace DIALOG.Framework.SQLServer
 								if(!key.Equals(row[relation.ChildColumns[i]]))
 									row[relation.ChildColumns[i]] = key;
 							}
+				}
+			}
+
+			/// <summary>
+			/// Sets to null, in the database, the references of the children of the item's deleted
+			/// row, through each child relation its DataSet holds.
+			/// </summary>
+			private void ClearChildReferences(IDataItem item)
+			{
+				DataRow row = item.DataRow;
+				foreach(DataRelation relation in row.Table.ChildRelations)
+				{
+					SqlCommand command = new SqlCommand("", m_Connection, m_Transaction);
+					StringBuilder columns = new StringBuilder();
+					StringBuilder condition = new StringBuilder();
+					for(int i=0; i<relation.ChildColumns.Length; i++)
+					{
+						string column = "[" + relation.ChildColumns[i].ColumnName + "]";
+						columns.Append(i == 0 ? "" : ", ").Append(column + " = null");
+						condition.Append(i == 0 ? " where " : " and ")
+							.Append(column + " = " + AddParameter(command, row[relation.ParentColumns[i], DataRowVersion.Original]));
+					}
+					command.CommandText = "update [" + relation.ChildTable.TableName + "] set " + columns + condition;
+					command.ExecuteNonQuery();
 				}
 			}
 
