@@ -217,15 +217,10 @@ namespace DIALOG.Framework.SQLServer
 				{
 					SqlCommand command = new SqlCommand("", m_Connection, m_Transaction);
 					StringBuilder columns = new StringBuilder();
-					StringBuilder condition = new StringBuilder();
-					for(int i=0; i<relation.ChildColumns.Length; i++)
-					{
-						string column = "[" + relation.ChildColumns[i].ColumnName + "]";
-						columns.Append(i == 0 ? "" : ", ").Append(column + " = null");
-						condition.Append(i == 0 ? " where " : " and ")
-							.Append(column + " = " + AddParameter(command, row[relation.ParentColumns[i], DataRowVersion.Original]));
-					}
-					command.CommandText = "update [" + relation.ChildTable.TableName + "] set " + columns + condition;
+					foreach(DataColumn column in relation.ChildColumns)
+						columns.Append(columns.Length == 0 ? "" : ", ").Append("[" + column.ColumnName + "] = null");
+					command.CommandText = "update [" + relation.ChildTable.TableName + "] set " + columns +
+						KeyCondition(command, row, relation.ChildColumns, relation.ParentColumns);
 					command.ExecuteNonQuery();
 				}
 			}
@@ -262,11 +257,11 @@ namespace DIALOG.Framework.SQLServer
 						foreach(DataColumn column in table.Columns)
 							if(!column.AutoIncrement)
 								sql.Append(sql.Length == 0 ? "" : ", ").Append("[" + column.ColumnName + "] = " + AddParameter(command, row[column]));
-						sql.Insert(0, "update [" + table.TableName + "] set ").Append(KeyCondition(command, row));
+						sql.Insert(0, "update [" + table.TableName + "] set ").Append(KeyCondition(command, row, table.PrimaryKey, table.PrimaryKey));
 						break;
 
 					case DataRowState.Deleted:
-						sql.Append("delete from [" + table.TableName + "]").Append(KeyCondition(command, row));
+						sql.Append("delete from [" + table.TableName + "]").Append(KeyCondition(command, row, table.PrimaryKey, table.PrimaryKey));
 						break;
 
 					default:
@@ -283,13 +278,16 @@ namespace DIALOG.Framework.SQLServer
 				m_Owners.Add(owner);
 			}
 
-			/// <summary>Returns the where clause that finds the row by its original key.</summary>
-			private string KeyCondition(SqlCommand command, DataRow row)
+			/// <summary>
+			/// Returns the where clause that finds the rows whose columns hold the original values of
+			/// the row's key columns, column by column.
+			/// </summary>
+			private string KeyCondition(SqlCommand command, DataRow row, DataColumn[] columns, DataColumn[] keys)
 			{
 				StringBuilder condition = new StringBuilder();
-				foreach(DataColumn column in row.Table.PrimaryKey)
-					condition.Append(condition.Length == 0 ? " where " : " and ")
-						.Append("[" + column.ColumnName + "] = " + AddParameter(command, row[column, DataRowVersion.Original]));
+				for(int i=0; i<columns.Length; i++)
+					condition.Append(i == 0 ? " where " : " and ")
+						.Append("[" + columns[i].ColumnName + "] = " + AddParameter(command, row[keys[i], DataRowVersion.Original]));
 				return condition.ToString();
 			}
 
