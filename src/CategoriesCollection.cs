@@ -151,8 +151,9 @@ namespace DIALOG
 		public void SelectAll()
 		{
 			QueryHelper helper = new QueryHelper(this);
+			int rowsBefore = m_BaseTable.Rows.Count;
 			DataAccessHelper.SelectInto(helper.BuildAdHocSelectAll(), m_BaseTable);
-			for (int i=0; i<m_BaseTable.Rows.Count; i++)
+			for (int i=rowsBefore; i<m_BaseTable.Rows.Count; i++)
 				Add(new CategoriesItem(m_BaseTable.Rows[i], this));
 		}
 		

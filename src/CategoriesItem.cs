@@ -213,13 +213,12 @@ namespace DIALOG
 		public void Select()
 		{
 			CategoriesItem item = new CategoriesItem(this);
+			if (!item.IsValid)
+				throw new Exception("A single " + GetType().Name + " was not found that matched the search criteria.");
 			ActiveParents.Clear();
 			ActiveCollections.Clear();
 			m_DataRow.Table.Rows.Remove(m_DataRow);
-			if (item.IsValid)
-				m_DataRow = MergeHelper.Merge(item, m_Collection.DataSet);
-			else
-				throw new Exception("A single " + GetType().Name + " was not found that matched the search criteria.");
+			m_DataRow = MergeHelper.Merge(item, m_Collection.DataSet);
 		}
 		
 		internal CategoriesCollection Collection

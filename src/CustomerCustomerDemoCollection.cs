@@ -195,9 +195,10 @@ namespace DIALOG
 			QueryHelper helper = new QueryHelper(this);
 			string query = helper.BuildAdHocSelectAll();
 				
+			int rowsBefore = m_BaseTable.Rows.Count;
 			DataAccessHelper.SelectInto(query, m_BaseTable);
 
-			for (int i = 0; i < m_BaseTable.Rows.Count; i++)
+			for (int i = rowsBefore; i < m_BaseTable.Rows.Count; i++)
 			{
 				Add(new CustomerCustomerDemoItem(m_BaseTable.Rows[i], this));
 			}

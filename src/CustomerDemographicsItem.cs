@@ -205,18 +205,12 @@ namespace DIALOG
 		{
 			CustomerDemographicsItem clone = new CustomerDemographicsItem(this);
 
+			if (!clone.IsValid)
+				throw new Exception("A single " + this.GetType().Name + " was not found that matched the search criteria.");
 			this.ActiveParents.Clear();
 			this.ActiveCollections.Clear();
 			this.m_DataRow.Table.Rows.Remove(this.m_DataRow);
-			
-			if (clone.IsValid)
-			{
-				this.m_DataRow = DIALOG.Framework.MergeHelper.Merge(clone, this.m_Collection.DataSet);
-			}
-			else
-			{
-				throw new Exception("A single " + this.GetType().Name + " was not found that matched the search criteria.");
-			}
+			this.m_DataRow = DIALOG.Framework.MergeHelper.Merge(clone, this.m_Collection.DataSet);
 		}
 
 		#endregion

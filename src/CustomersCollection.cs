@@ -163,9 +163,10 @@ namespace DIALOG {
 
 		public void SelectAll() {
 			string sqlStatement = new DIALOG.Framework.SQLServer.QueryHelper( this ).BuildAdHocSelectAll();
+			int rowsBefore = m_BaseTable.Rows.Count;
 			DIALOG.Framework.SQLServer.DataAccessHelper.SelectInto( sqlStatement, m_BaseTable );
 
-			for( int i = 0; i < m_BaseTable.Rows.Count; i++ )
+			for( int i = rowsBefore; i < m_BaseTable.Rows.Count; i++ )
 				this.Add( new CustomersItem( m_BaseTable.Rows[i], this) );
 		}
 

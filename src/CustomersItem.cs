@@ -425,13 +425,12 @@ namespace DIALOG {
 
 		public void Select() {
 			CustomersItem cloneCustomersItem = new CustomersItem(this);
+			if (!cloneCustomersItem.IsValid)
+				throw new System.Exception("A single " + this.GetType().Name + " was not found that matched the search criteria.");
 			this.ActiveParents.Clear();
 			this.ActiveCollections.Clear();
 			m_DataRow.Table.Rows.Remove(m_DataRow);
-			if (cloneCustomersItem.IsValid)
-				m_DataRow = DIALOG.Framework.MergeHelper.Merge(cloneCustomersItem, m_Collection.DataSet);  
-			else
-				throw new System.Exception("A single " + this.GetType().Name + " was not found that matched the search criteria.");
+			m_DataRow = DIALOG.Framework.MergeHelper.Merge(cloneCustomersItem, m_Collection.DataSet);
 		}
 
 		internal CustomersCollection Collection {

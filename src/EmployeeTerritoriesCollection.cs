@@ -146,8 +146,9 @@ namespace DIALOG
 			string sql;
 			sql = query.BuildAdHocSelectAll();
 
+			int rowsBefore = this.m_BaseTable.Rows.Count;
 			DataAccessHelper.SelectInto(sql,this.m_BaseTable);
-			for(int x=0;x<this.m_BaseTable.Rows.Count;x++)
+			for(int x=rowsBefore;x<this.m_BaseTable.Rows.Count;x++)
 				this.Add(new EmployeeTerritoriesItem(this.m_BaseTable.Rows[x],this));
 		}
 

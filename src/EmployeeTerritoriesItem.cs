@@ -268,17 +268,12 @@ namespace DIALOG {
 		
 			EmployeeTerritoriesItem copy = new EmployeeTerritoriesItem(this);
 		
+			if(!copy.IsValid)
+				throw new Exception("A single " + this.GetType().Name + " was not found that matched the search criteria.");
 			ActiveParents.Clear();
 			ActiveCollections.Clear();
 			m_DataRow.Table.Rows.Remove(m_DataRow);
-			if(copy.IsValid) 
-			{
-				m_DataRow = MergeHelper.Merge(copy, m_Collection.DataSet);
-			}
-			else {
-				// No single item matched, throw exception
-				throw new Exception("A single " + this.GetType().Name + " was not found that matched the search criteria.");
-			}
+			m_DataRow = MergeHelper.Merge(copy, m_Collection.DataSet);
 		
 		}
 

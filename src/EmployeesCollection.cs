@@ -164,8 +164,9 @@ namespace DIALOG {
 		/// </summary>
 		public void SelectAll() {
 			string query = new QueryHelper(this).BuildAdHocSelectAll();		
+			int rowsBefore = m_BaseTable.Rows.Count;
 			DataAccessHelper.SelectInto(query, m_BaseTable);
-			for(int rowIndex = 0; rowIndex < m_BaseTable.Rows.Count; rowIndex++) {
+			for(int rowIndex = rowsBefore; rowIndex < m_BaseTable.Rows.Count; rowIndex++) {
 				Add(new EmployeesItem(m_BaseTable.Rows[rowIndex], this));
 			}
 		}

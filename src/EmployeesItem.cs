@@ -801,19 +801,15 @@ namespace DIALOG
 			
 			// The refresh item is built before the caches are cleared and the local row is
 			// removed, because the search uses this item's current values.
+			if (!refresh.IsValid)
+				throw new Exception("A single " + this.GetType().Name + " was not found that matched the search criteria.");
 			ActiveParents.Clear();
 			ActiveCollections.Clear();
 
 			// The stale row is removed before the merge so the refreshed row does not sit beside
 			// it in the table.
 			m_DataRow.Table.Rows.Remove(m_DataRow);
-
-			// If the search found zero or several rows, this item is left with no row in its table
-			// and the exception is thrown.
-			if (refresh.IsValid)
-				m_DataRow = MergeHelper.Merge(refresh, m_Collection.DataSet);
-			else
-				throw new Exception("A single " + this.GetType().Name + " was not found that matched the search criteria.");
+			m_DataRow = MergeHelper.Merge(refresh, m_Collection.DataSet);
 		}
 
 		//=========================================================================

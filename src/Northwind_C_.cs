@@ -212,10 +212,11 @@ namespace DIALOG
 		public void SelectAll()
 		{
 			// Unlike Select, this does not clear the collection first, so rows already present
-			// stay in place and the new rows are appended after them.
+			// stay in place and only the rows that the select appends get new items.
 			DIALOG.Framework.SQLServer.QueryHelper helper = new DIALOG.Framework.SQLServer.QueryHelper(this);
+			int rowsBefore = m_BaseTable.Rows.Count;
 			DIALOG.Framework.SQLServer.DataAccessHelper.SelectInto(helper.BuildAdHocSelectAll(), m_BaseTable);
-			for(int i=0; i<m_BaseTable.Rows.Count; i++)
+			for(int i=rowsBefore; i<m_BaseTable.Rows.Count; i++)
 				this.Add(new SuppliersItem(m_BaseTable.Rows[i], this));
 		}
 
@@ -702,8 +703,9 @@ namespace DIALOG
 		public void SelectAll()
 		{
 			DIALOG.Framework.SQLServer.QueryHelper helper = new DIALOG.Framework.SQLServer.QueryHelper(this);
+			int rowsBefore = m_BaseTable.Rows.Count;
 			DIALOG.Framework.SQLServer.DataAccessHelper.SelectInto(helper.BuildAdHocSelectAll(), m_BaseTable);
-			for(int i=0; i<m_BaseTable.Rows.Count; i++)
+			for(int i=rowsBefore; i<m_BaseTable.Rows.Count; i++)
 				this.Add(new TerritoriesItem(m_BaseTable.Rows[i], this));
 		}
 
@@ -1222,16 +1224,14 @@ namespace DIALOG
 			// item's collection to be intact.
 			TerritoriesItem item = new TerritoriesItem(this);
 
+			if(!item.IsValid)
+				throw new Exception("A single " + this.GetType().Name + " was not found that matched the search criteria.");
 			ActiveParents.Clear();
 			ActiveCollections.Clear();
 			// Cached parents and children may point at data that the merge overwrites, so they are
 			// dropped along with the old row.
 			m_DataRow.Table.Rows.Remove(m_DataRow);
-
-			if(item.IsValid)
-				m_DataRow = DIALOG.Framework.MergeHelper.Merge(item, m_Collection.DataSet);
-			else
-				throw new Exception("A single " + this.GetType().Name + " was not found that matched the search criteria.");
+			m_DataRow = DIALOG.Framework.MergeHelper.Merge(item, m_Collection.DataSet);
 		}
 
 		#endregion

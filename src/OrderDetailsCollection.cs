@@ -138,8 +138,9 @@ namespace DIALOG
 
 		public void SelectAll ()
 		{
+			int rowsBefore = m_BaseTable.Rows.Count;
 			DataAccessHelper.SelectInto(new QueryHelper(this).BuildAdHocSelectAll(),this.m_BaseTable);
-			for (int i = 0; i < m_BaseTable.Rows.Count; i++)
+			for (int i = rowsBefore; i < m_BaseTable.Rows.Count; i++)
 				Add(new OrderDetailsItem(this.m_BaseTable.Rows[i], this));
 		}
 

@@ -355,13 +355,12 @@ namespace DIALOG
 		public void Select()
 		{
 			OrderDetailsItem item = new OrderDetailsItem(this);
+			if(!item.IsValid)
+				throw new Exception("A single " + this.GetType().Name + " was not found that matched the search criteria.");
 			ActiveParents.Clear();
 			ActiveCollections.Clear();
 			this.m_DataRow.Table.Rows.Remove(this.m_DataRow);
-			if(item.IsValid)
-				this.m_DataRow = MergeHelper.Merge(item,this.m_Collection.DataSet);
-			else
-				throw new Exception("A single " + this.GetType().Name + " was not found that matched the search criteria.");
+			this.m_DataRow = MergeHelper.Merge(item,this.m_Collection.DataSet);
 		}
 
 		internal OrderDetailsCollection Collection

@@ -213,8 +213,9 @@ namespace DIALOG
         {
             QueryHelper helper = new QueryHelper((Framework.IDataCollection)this);
             string query = helper.BuildAdHocSelectAll();
+            int rowsBefore = m_BaseTable.Rows.Count;
             DataAccessHelper.SelectInto(query, m_BaseTable);
-            for (int i = 0; i < m_BaseTable.Rows.Count; i++)
+            for (int i = rowsBefore; i < m_BaseTable.Rows.Count; i++)
                 Add(new OrdersItem(m_BaseTable.Rows[i], this));
         }
         #endregion

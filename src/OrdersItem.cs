@@ -670,15 +670,13 @@ namespace DIALOG
 			// The lookup runs before the cached parents, child collections and the row are
 			// cleared, because it reads the current row.
 			OrdersItem item = new OrdersItem(this);
+			if (!item.IsValid)
+				throw new Exception("A single " + GetType().Name + " was not found that matched the search criteria.");
 			ActiveParents.Clear();
 			ActiveCollections.Clear();
-			// The old row is removed even when no single match is found, so after the throw this
-			// item keeps a row that is no longer in its table.
+			// Only once a single match is found is the old row removed.
 			m_DataRow.Table.Rows.Remove(m_DataRow);
-			if (item.IsValid)
-				m_DataRow = MergeHelper.Merge(item, m_Collection.DataSet);
-			else
-				throw new Exception("A single " + GetType().Name + " was not found that matched the search criteria.");
+			m_DataRow = MergeHelper.Merge(item, m_Collection.DataSet);
 		}
 
 		internal OrdersCollection Collection

@@ -222,9 +222,10 @@ namespace DIALOG {
 		/// </summary>
 		public void SelectAll() {
 
+			int rowsBefore = m_BaseTable.Rows.Count;
 			DataAccessHelper.SelectInto((new QueryHelper(this)).BuildAdHocSelectAll(), m_BaseTable);
 
-			for (int i=0; i < m_BaseTable.Rows.Count; i++)
+			for (int i=rowsBefore; i < m_BaseTable.Rows.Count; i++)
 					this.Add(new ProductsItem(m_BaseTable.Rows[i], this));
 		}
 

@@ -613,17 +613,14 @@ namespace DIALOG {
 
 			ProductsItem tempItem = new ProductsItem(this);
 
+			if (!tempItem.IsValid)
+				throw (new Exception("A single " + this.GetType().Name +
+					" was not found that matched the search criteria."));
 			ActiveParents.Clear();
 			ActiveCollections.Clear();
 
 			m_DataRow.Table.Rows.Remove(m_DataRow);
-
-			if (tempItem.IsValid)
-				m_DataRow = MergeHelper.Merge(tempItem, m_Collection.DataSet);
-			else
-				throw (new Exception("A single " + this.GetType().Name +
-					" was not found that matched the search criteria."));
-
+			m_DataRow = MergeHelper.Merge(tempItem, m_Collection.DataSet);
 		}
 
 #endregion

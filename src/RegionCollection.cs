@@ -202,9 +202,10 @@ namespace DIALOG
 		public void SelectAll()
 		{
 			QueryHelper helper = new QueryHelper(this);
+			int rowsBefore = this.m_BaseTable.Rows.Count;
 			DataAccessHelper.SelectInto(helper.BuildAdHocSelectAll(),m_BaseTable);
 
-			for ( int index = 0; index < this.m_BaseTable.Rows.Count; index++ )
+			for ( int index = rowsBefore; index < this.m_BaseTable.Rows.Count; index++ )
 				this.Add(new RegionItem(this.m_BaseTable.Rows[index],this));
 
 		}
@@ -583,14 +584,12 @@ namespace DIALOG
 		{
 			ShippersItem item = new ShippersItem(this);
 			
+			if (!item.IsValid)
+				throw new Exception("A single " + GetType().Name + " was not found that matched the search criteria.");
 			this.ActiveParents.Clear();
 			this.ActiveCollections.Clear();
 			this.DataRow.Table.Rows.Remove(this.DataRow);
-			if (item.IsValid)
-				this.DataRow = MergeHelper.Merge(item, m_Collection.DataSet);
-			else 
-				throw new Exception("A single " + GetType().Name + " was not found that matched the search criteria.");
-							  
+			this.DataRow = MergeHelper.Merge(item, m_Collection.DataSet);
 		}
 
 		#endregion

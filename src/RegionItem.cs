@@ -206,14 +206,12 @@ namespace DIALOG
 		{
 			RegionItem item = new RegionItem(this);
 			
+			if (!item.IsValid)
+				throw new Exception("A single " + GetType().Name + " was not found that matched the search criteria.");
 			this.ActiveParents.Clear();
 			this.ActiveCollections.Clear();
 			this.DataRow.Table.Rows.Remove(this.DataRow);
-			if (item.IsValid)
-				this.DataRow = MergeHelper.Merge(item, m_Collection.DataSet);
-			else 
-				throw new Exception("A single " + GetType().Name + " was not found that matched the search criteria.");
-							  
+			this.DataRow = MergeHelper.Merge(item, m_Collection.DataSet);
 		}
 
 		#region IDataItem Members

@@ -208,8 +208,9 @@ namespace DIALOG
 		/// </summary>
 		public void SelectAll()
 		{
+			int rowsBefore = this.m_BaseTable.Rows.Count;
 			DIALOG.Framework.SQLServer.DataAccessHelper.SelectInto(new DIALOG.Framework.SQLServer.QueryHelper(this).BuildAdHocSelectAll(), this.m_BaseTable);
-			for (int i = 0; i < this.m_BaseTable.Rows.Count; i++) 
+			for (int i = rowsBefore; i < this.m_BaseTable.Rows.Count; i++) 
 				Add(new ShippersItem(this.m_BaseTable.Rows[i], this));
 		}
 

@@ -591,14 +591,12 @@ namespace DIALOG
 		public void Select()
 		{
 			SuppliersItem that = new SuppliersItem(this);
+			if (!that.IsValid)
+				throw new System.Exception("A single " + this.GetType().Name.ToString() + " was not found that matched the search criteria.");
 			this.ActiveParents.Clear();
 			this.ActiveCollections.Clear();
 			this.m_DataRow.Table.Rows.Remove(this.m_DataRow);
-
-			if (that.IsValid)
-				this.m_DataRow = DIALOG.Framework.MergeHelper.Merge(that, this.m_Collection.DataSet);
-			else
-				throw new System.Exception("A single " + this.GetType().Name.ToString() + " was not found that matched the search criteria.");
+			this.m_DataRow = DIALOG.Framework.MergeHelper.Merge(that, this.m_Collection.DataSet);
 		}
 
 		/// <summary>

@@ -473,8 +473,9 @@ namespace DIALOG.Framework
 		public void SelectAll()
 		{
 			DIALOG.Framework.SQLServer.QueryHelper helper = new DIALOG.Framework.SQLServer.QueryHelper(this);
+			int rowsBefore = m_BaseTable.Rows.Count;
 			DIALOG.Framework.SQLServer.DataAccessHelper.SelectInto(helper.BuildAdHocSelectAll(), m_BaseTable);
-			for(int i=0; i<m_BaseTable.Rows.Count; i++)
+			for(int i=rowsBefore; i<m_BaseTable.Rows.Count; i++)
 				this.Add(new $Name$Item(m_BaseTable.Rows[i], this));
 		}
 
@@ -827,14 +828,12 @@ namespace DIALOG.Framework
 		{
 			$Name$Item item = new $Name$Item(this);
 
+			if(!item.IsValid)
+				throw new Exception(""A single "" + this.GetType().Name + "" was not found that matched the search criteria."");
 			ActiveParents.Clear();
 			ActiveCollections.Clear();
 			m_DataRow.Table.Rows.Remove(m_DataRow);
-
-			if(item.IsValid)
-				m_DataRow = DIALOG.Framework.MergeHelper.Merge(item, m_Collection.DataSet);
-			else
-				throw new Exception(""A single "" + this.GetType().Name + "" was not found that matched the search criteria."");
+			m_DataRow = DIALOG.Framework.MergeHelper.Merge(item, m_Collection.DataSet);
 		}
 
 		#endregion

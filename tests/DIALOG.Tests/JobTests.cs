@@ -55,6 +55,9 @@ namespace DIALOG.Tests
 			Assert.Equal(Count(table), all.Count);
 			Assert.InRange(filtered.Count, 1, all.Count - 1);
 			Assert.True(filtered[0].IsValid);
+
+			filtered.SelectAll();
+			Assert.Equal(Count(table), filtered.Count);
 		}
 
 		[Fact]
@@ -89,6 +92,7 @@ namespace DIALOG.Tests
 			EmployeesItem missing = new EmployeesItem();
 			missing.EmployeeID = 99;
 			Assert.Throws<Exception>(() => missing.Select());
+			Assert.Equal(99, missing.EmployeeID);
 		}
 
 		[Fact]
