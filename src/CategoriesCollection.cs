@@ -70,6 +70,8 @@ namespace DIALOG
 				foreach(DataRelation relation in BaseTable.ParentRelations)
 				{
 					DataTable parenttable = relation.ParentTable;
+					if (parenttable.Rows.Count != 1)
+						continue;
 					for (int i=0; i<parenttable.Rows.Count; i++)
 					{
 						DataRow parentrow = parenttable.Rows[i];

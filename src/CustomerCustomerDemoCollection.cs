@@ -98,6 +98,8 @@ namespace DIALOG
 				{
 					DataRelation relation = this.BaseTable.ParentRelations[i];
 					DataTable parentTable = relation.ParentTable;
+					if (parentTable.Rows.Count != 1)
+						continue;
 					for (int ii = 0; ii < parentTable.Rows.Count; ii++)
 					{
 						DataRow parent = parentTable.Rows[ii];

@@ -67,6 +67,8 @@ namespace DIALOG {
 				{
 					System.Data.DataRelation	dr = this.BaseTable.ParentRelations[relation_counter];
 					System.Data.DataTable		dt = dr.ParentTable;
+					if( dt.Rows.Count != 1 )
+						continue;
 				
 					for( int row_counter = 0; row_counter < dt.Rows.Count; row_counter++ )
 					{

@@ -65,6 +65,8 @@ namespace DIALOG
 				{
 					DataRelation relation = this.BaseTable.ParentRelations[x];
 					DataTable parentTable = relation.ParentTable;
+					if(parentTable.Rows.Count!=1)
+						continue;
 					for(int y=0;y<parentTable.Rows.Count;y++)
 					{
 						DataRow parentRow = parentTable.Rows[y];

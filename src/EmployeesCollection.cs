@@ -72,8 +72,9 @@ namespace DIALOG {
 				for(int i = 0; i < BaseTable.ParentRelations.Count; i++) {
 					DataRelation relation = BaseTable.ParentRelations[i];
 					DataTable parentTable = relation.ParentTable;
-					// The self relation (ReportsTo) is no parent to copy a key from.
-					if(parentTable == relation.ChildTable)
+					// The self relation (ReportsTo) is no parent to copy a key from, nor is a
+					// table of several rows, where the last row would win.
+					if(parentTable == relation.ChildTable || parentTable.Rows.Count != 1)
 						continue;
 					for(int rowIndex = 0; rowIndex < parentTable.Rows.Count; rowIndex++) {
 						DataRow parentRow = parentTable.Rows[rowIndex];

@@ -90,9 +90,10 @@ namespace DIALOG
 			if(!this.List.Contains(item))
 			{
 				// Every parent relation of the base table is walked, and the key columns are
-				// copied from each row of the parent table in turn, so when a parent table holds
-				// several rows the last row read decides the foreign key values.
+				// copied from a parent table that holds a single row; with several rows the
+				// parent is not known here, and Save takes the key from the item's active parent.
 				foreach(DataRelation r in BaseTable.ParentRelations)
+					if(r.ParentTable.Rows.Count == 1)
 					foreach(DataRow row in r.ParentTable.Rows)
 						for(int i=0; i<r.ParentColumns.Length; i++)
 						{
@@ -594,6 +595,7 @@ namespace DIALOG
 			if(!this.List.Contains(item))
 			{
 				foreach(DataRelation r in BaseTable.ParentRelations)
+					if(r.ParentTable.Rows.Count == 1)
 					foreach(DataRow row in r.ParentTable.Rows)
 						for(int i=0; i<r.ParentColumns.Length; i++)
 						{

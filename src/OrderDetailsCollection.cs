@@ -64,6 +64,8 @@ namespace DIALOG
 				{
 					DataRelation rel = BaseTable.ParentRelations[i];
 					DataTable parent = rel.ParentTable;
+					if (parent.Rows.Count != 1)
+						continue;
 					for (int j = 0; j < parent.Rows.Count; j++)
 					{
 						DataRow parentRow = parent.Rows[j];

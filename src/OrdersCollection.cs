@@ -95,6 +95,8 @@ namespace DIALOG
                 {
                     DataRelation relation = BaseTable.ParentRelations[i];
                     DataTable parent = relation.ParentTable;
+                    if (parent.Rows.Count != 1)
+                        continue;
                     for (int j = 0; j < parent.Rows.Count; j ++)
                     {
                         DataRow parentRow = parent.Rows[j];

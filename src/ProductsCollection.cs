@@ -97,6 +97,9 @@ namespace DIALOG {
 
 					DataTable dataTable = relation.ParentTable;
 
+					if (dataTable.Rows.Count != 1)
+						continue;
+
 					for (int ii=0; ii <dataTable.Rows.Count; ii++) {
 
 						DataRow dataRow = dataTable.Rows[ii];

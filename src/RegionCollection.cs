@@ -86,6 +86,8 @@ namespace DIALOG
 				foreach (DataRelation relation in BaseTable.ParentRelations) 
 				{
 					DataTable parentTable = relation.ParentTable;
+					if (parentTable.Rows.Count != 1)
+						continue;
 					foreach (DataRow parentRow in parentTable.Rows) 
 					{
 						for(int propertyIndex=0;propertyIndex<relation.ParentColumns.Length;propertyIndex++)

@@ -88,6 +88,8 @@ namespace DIALOG
                 {
                     System.Data.DataRelation relation = this.BaseTable.ParentRelations[i];
                     System.Data.DataTable parentTable = relation.ParentTable;
+                    if (parentTable.Rows.Count != 1)
+                        continue;
                     for (int j = 0; j < parentTable.Rows.Count; j++)
                     {
                         System.Data.DataRow parentRow = parentTable.Rows[j];

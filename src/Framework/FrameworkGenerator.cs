@@ -364,6 +364,7 @@ namespace DIALOG.Framework
 			if(!this.List.Contains(item))
 			{
 				foreach(DataRelation r in BaseTable.ParentRelations)
+					if(r.ParentTable.Rows.Count == 1)
 					foreach(DataRow row in r.ParentTable.Rows)
 						for(int i=0; i<r.ParentColumns.Length; i++)
 						{

@@ -62,6 +62,38 @@ namespace DIALOG.Tests
 		}
 
 		[Fact]
+		public void AnItemAddedToAChildCollectionKeepsTheKeysItWasGiven()
+		{
+			OrdersCollection orders = new OrdersCollection();
+			orders.SelectAll();
+			OrdersItem order = orders[0];
+			Assert.Equal("Singaporean Hokkien Fried Mee", order.OrderDetailsCollection[1].ProductsItem.ProductName);
+			Assert.Equal("Queso Cabrales", order.OrderDetailsCollection[0].ProductsItem.ProductName);
+			OrderDetailsItem detail = new OrderDetailsItem();
+			detail.ProductID = 1;
+			detail.UnitPrice = 18;
+			detail.Quantity = 7;
+			detail.Discount = 0;
+			order.OrderDetailsCollection.Add(detail);
+
+			EmployeesCollection employees = new EmployeesCollection();
+			employees.SelectAll();
+			EmployeesItem fuller = employees[1];
+			Assert.Equal("Bedford", fuller.EmployeeTerritoriesCollection[1].TerritoriesItem.TerritoryDescription);
+			Assert.Equal("Westboro", fuller.EmployeeTerritoriesCollection[0].TerritoriesItem.TerritoryDescription);
+			EmployeeTerritoriesItem atlanta = new EmployeeTerritoriesItem();
+			atlanta.TerritoryID = "30346";
+			fuller.EmployeeTerritoriesCollection.Add(atlanta);
+
+			Assert.Equal(1, detail.ProductID);
+			Assert.Equal("30346", atlanta.TerritoryID);
+			order.Save(true);
+			fuller.Save(true);
+			Assert.Equal(1L, Scalar("select ProductID from [Order Details] where OrderID = 10248 and Quantity = 7"));
+			Assert.Equal(1L, Scalar("select count(*) from EmployeeTerritories where EmployeeID = 2 and TerritoryID = '30346'"));
+		}
+
+		[Fact]
 		public void ANewEmployeeInALoadedCollectionReportsToNobody()
 		{
 			EmployeesCollection employees = new EmployeesCollection();
