@@ -109,9 +109,9 @@ namespace DIALOG
 					{
 						for (int i=0; i<relation.ParentColumns.Length; i++)
 							item.DataRow[relation.ParentColumns[i].ColumnName] = m_DataRow[relation.ChildColumns[i].ColumnName];
-						item = new CustomersItem(item);
-						if (!item.IsValid)
-							item = new CustomersItem();
+						CustomersItem found = new CustomersItem(item);
+						if (found.IsValid)
+							item = found;
 
 						// merge into the dataset
 						MergeHelper.Merge(item, m_Collection.DataSet);
@@ -182,9 +182,9 @@ namespace DIALOG
 					{
 						for (int i=0; i<relation.ParentColumns.Length; i++)
 							item.DataRow[relation.ParentColumns[i].ColumnName] = m_DataRow[relation.ChildColumns[i].ColumnName];
-						item = new CustomerDemographicsItem(item);
-						if (!item.IsValid)
-							item = new CustomerDemographicsItem();
+						CustomerDemographicsItem found = new CustomerDemographicsItem(item);
+						if (found.IsValid)
+							item = found;
 
 						// merge into the dataset
 						MergeHelper.Merge(item, m_Collection.DataSet);

@@ -104,9 +104,9 @@ namespace DIALOG {
 						for(int i = 0; i < relation.ParentColumns.Length; i++) {
 							item.DataRow[relation.ParentColumns[i].ColumnName] = m_DataRow[relation.ChildColumns[i].ColumnName];
 						}
-						item = new EmployeesItem(item);
-						if(!item.IsValid) {
-							item = new EmployeesItem();
+						EmployeesItem found = new EmployeesItem(item);
+						if(found.IsValid) {
+							item = found;
 						}
 						MergeHelper.Merge(item, m_Collection.DataSet);
 								
@@ -172,9 +172,9 @@ namespace DIALOG {
 						for(int i = 0; i < relation.ParentColumns.Length; i++) {
 							item.DataRow[relation.ParentColumns[i].ColumnName] = m_DataRow[relation.ChildColumns[i].ColumnName];
 						}
-						item = new TerritoriesItem(item);
-						if(!item.IsValid) {
-							item = new TerritoriesItem();
+						TerritoriesItem found = new TerritoriesItem(item);
+						if(found.IsValid) {
+							item = found;
 						}
 						MergeHelper.Merge(item, m_Collection.DataSet);
 								

@@ -473,11 +473,11 @@ namespace DIALOG
 								m_DataRow[relation.ChildColumns[index].ColumnName];
 						
 						// Now synch, if the parent record exists then load them otherwise new the record
-						item = new EmployeesItem(item); 
-						// When no single manager is found, a new blank employee stands in as the
-						// parent.
-						if (!item.IsValid)
-							item = new EmployeesItem();
+						EmployeesItem found = new EmployeesItem(item);
+						// When no single manager is found, the new employee that holds this row's
+						// ReportsTo stands in as the parent.
+						if (found.IsValid)
+							item = found;
 
 						// Merge any new (may have already been new'ed)
 						MergeHelper.Merge(item, m_Collection.DataSet);

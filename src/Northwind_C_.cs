@@ -1101,11 +1101,11 @@ namespace DIALOG
 						for(int i=0; i<r.ParentColumns.Length; i++)
 							item.DataRow[r.ParentColumns[i].ColumnName] = this.DataRow[r.ChildColumns[i].ColumnName];
 
-						item = new RegionItem(item);
-						// When no single region matches the key, a blank RegionItem is used
-						// instead, and its generated key is then copied back into this row.
-						if(!item.IsValid)
-							item = new RegionItem();
+						RegionItem found = new RegionItem(item);
+						// When no single region matches the key, the new RegionItem that holds
+						// this row's key stands in, so the key copied back is unchanged.
+						if(found.IsValid)
+							item = found;
 
 						DIALOG.Framework.MergeHelper.Merge(item, m_Collection.DataSet);
 

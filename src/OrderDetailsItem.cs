@@ -156,9 +156,9 @@ namespace DIALOG
 							item.DataRow[relation.ParentColumns[i].ColumnName] = this.m_DataRow[relation.ChildColumns[i].ColumnName];
 					
 						// look for a match in the database
-						item = new OrdersItem(item);
-						if(!item.IsValid)	// if not matched in the db create a new OrdersItem
-							item = new OrdersItem();
+						OrdersItem found = new OrdersItem(item);
+						if(found.IsValid)	// if not matched in the db the new OrdersItem keeps this row's key
+							item = found;
 						MergeHelper.Merge(item,m_Collection.DataSet);
 				
 						// Copy the fields from the matched item to the source
@@ -237,9 +237,9 @@ namespace DIALOG
 							item.DataRow[relation.ParentColumns[i].ColumnName] = this.m_DataRow[relation.ChildColumns[i].ColumnName];
 					
 						// look for a match in the database
-						item = new ProductsItem(item);
-						if(!item.IsValid)	// if not matched in the db create a new ProductsItem
-							item = new ProductsItem();
+						ProductsItem found = new ProductsItem(item);
+						if(found.IsValid)	// if not matched in the db the new ProductsItem keeps this row's key
+							item = found;
 						MergeHelper.Merge(item,m_Collection.DataSet);
 				
 						// Copy the fields from the matched item to the source

@@ -323,8 +323,8 @@ namespace DIALOG
 				{
 					item = new CustomersItem();
 					// When the parent row is not already in this DataSet, the customer is loaded
-					// by this order's CustomerID; if no single match is found a blank customer is
-					// used instead.
+					// by this order's CustomerID; if no single match is found a new customer that
+					// holds that CustomerID is used instead.
 					DataRelation relation = m_Collection.DataSet.Relations["CustomersCustomerIDOrdersCustomerID"];
 					DataRow parentRow = m_DataRow.GetParentRow(relation);
 					if (parentRow == null)
@@ -332,17 +332,16 @@ namespace DIALOG
 						for (int i = 0; i < relation.ParentColumns.Length; i++)
 							item.DataRow[relation.ParentColumns[i].ColumnName] =
 								m_DataRow[relation.ChildColumns[i].ColumnName];
-						item = new CustomersItem(item);
-						if (!item.IsValid)
-							item = new CustomersItem();
+						CustomersItem found = new CustomersItem(item);
+						if (found.IsValid)
+							item = found;
 						MergeHelper.Merge(item, m_Collection.DataSet);
 						for (int i = 0; i < relation.ChildColumns.Length; i++)
 						{
 							DataColumn parentColumn = relation.ParentColumns[i];
 							DataColumn childColumn = relation.ChildColumns[i];
 							// Copies the parent key back into the order so the two rows stay
-							// linked; with a blank customer this overwrites the order's CustomerID
-							// with the blank item's value.
+							// linked.
 							m_DataRow[childColumn] = item.DataRow[parentColumn.ColumnName];
 						}
 					}
@@ -408,9 +407,9 @@ namespace DIALOG
 						for (int i = 0; i < relation.ParentColumns.Length; i++)
 							item.DataRow[relation.ParentColumns[i].ColumnName] =
 								m_DataRow[relation.ChildColumns[i].ColumnName];
-						item = new EmployeesItem(item);
-						if (!item.IsValid)
-							item = new EmployeesItem();
+						EmployeesItem found = new EmployeesItem(item);
+						if (found.IsValid)
+							item = found;
 						MergeHelper.Merge(item, m_Collection.DataSet);
 						for (int i = 0; i < relation.ChildColumns.Length; i++)
 						{
@@ -477,9 +476,9 @@ namespace DIALOG
 						for (int i = 0; i < relation.ParentColumns.Length; i++)
 							item.DataRow[relation.ParentColumns[i].ColumnName] =
 								m_DataRow[relation.ChildColumns[i].ColumnName];
-						item = new ShippersItem(item);
-						if (!item.IsValid)
-							item = new ShippersItem();
+						ShippersItem found = new ShippersItem(item);
+						if (found.IsValid)
+							item = found;
 						MergeHelper.Merge(item, m_Collection.DataSet);
 						for (int i = 0; i < relation.ChildColumns.Length; i++)
 						{

@@ -297,9 +297,9 @@ namespace DIALOG {
 						for (int i = 0; i < parentRelation.ParentColumns.Length; i++)
 							parentItem.DataRow[parentRelation.ParentColumns[i].ColumnName] = m_DataRow[parentRelation.ChildColumns[i].ColumnName];
 
-						parentItem = new CategoriesItem(parentItem);
-						if (!parentItem.IsValid)
-							parentItem = new CategoriesItem();
+						CategoriesItem found = new CategoriesItem(parentItem);
+						if (found.IsValid)
+							parentItem = found;
 
 						MergeHelper.Merge(parentItem, m_Collection.DataSet);
 
@@ -372,9 +372,9 @@ namespace DIALOG {
 						for (int i = 0; i < parentRelation.ParentColumns.Length; i++)
 							parentItem.DataRow[parentRelation.ParentColumns[i].ColumnName] = m_DataRow[parentRelation.ChildColumns[i].ColumnName];
 
-						parentItem = new SuppliersItem(parentItem);
-						if (!parentItem.IsValid)
-							parentItem = new SuppliersItem();
+						SuppliersItem found = new SuppliersItem(parentItem);
+						if (found.IsValid)
+							parentItem = found;
 
 						MergeHelper.Merge(parentItem, m_Collection.DataSet);
 

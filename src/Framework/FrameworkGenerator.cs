@@ -733,9 +733,9 @@ namespace DIALOG.Framework
 						for(int i=0; i<r.ParentColumns.Length; i++)
 							item.DataRow[r.ParentColumns[i].ColumnName] = this.DataRow[r.ChildColumns[i].ColumnName];
 
-						item = new $Parent$Item(item);
-						if(!item.IsValid)
-							item = new $Parent$Item();
+						$Parent$Item found = new $Parent$Item(item);
+						if(found.IsValid)
+							item = found;
 
 						DIALOG.Framework.MergeHelper.Merge(item, m_Collection.DataSet);
 

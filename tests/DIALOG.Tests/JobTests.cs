@@ -206,6 +206,11 @@ namespace DIALOG.Tests
 			Assert.Equal("Toms Spezialitäten", order.CustomersItem.CompanyName);
 			Assert.Equal("Southern", territory.RegionItem.RegionDescription);
 			Assert.Equal("Buchanan", king.ParentEmployeesItem.LastName);
+
+			EmployeeTerritoriesItem unknown = new EmployeeTerritoriesItem();
+			unknown.TerritoryID = "99999";
+			Assert.Equal("99999", unknown.TerritoriesItem.TerritoryID);
+			Assert.Equal("99999", unknown.TerritoryID);
 			Assert.Equal(2L, Scalar("select ShipVia from Orders where OrderID = 10249"));
 		}
 
