@@ -157,7 +157,7 @@ namespace DIALOG
 					
 						// look for a match in the database
 						OrdersItem found = new OrdersItem(item);
-						if(found.IsValid)	// if not matched in the db the new OrdersItem keeps this row's key
+						if(found.IsValid)	// if not matched in the db the new OrdersItem stands in
 							item = found;
 						MergeHelper.Merge(item,m_Collection.DataSet);
 				
@@ -238,7 +238,7 @@ namespace DIALOG
 					
 						// look for a match in the database
 						ProductsItem found = new ProductsItem(item);
-						if(found.IsValid)	// if not matched in the db the new ProductsItem keeps this row's key
+						if(found.IsValid)	// if not matched in the db the new ProductsItem stands in
 							item = found;
 						MergeHelper.Merge(item,m_Collection.DataSet);
 				
