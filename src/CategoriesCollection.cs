@@ -218,13 +218,15 @@ namespace DIALOG
 		protected override void OnRemove(int index, object value)
 		{
 			IDataItem item = (IDataItem) value;
-			m_BaseTable.Rows.Remove(item.DataRow);
+			if (item.DataRow != null)
+				m_BaseTable.Rows.Remove(item.DataRow);
 		}
 		
 		protected override void OnClear()
 		{
 			for (int i=0; i<Count; i++)
-				BaseTable.Rows.Remove(this[i].DataRow);
+				if (this[i].DataRow != null)
+					BaseTable.Rows.Remove(this[i].DataRow);
 		}
 
 		private void Init()

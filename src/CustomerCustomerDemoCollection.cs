@@ -278,14 +278,16 @@ namespace DIALOG
 		protected override void OnRemove(int index, object value)
 		{
 			IDataItem item = (IDataItem)value;
-			m_BaseTable.Rows.Remove(item.DataRow);
+			if (item.DataRow != null)
+				m_BaseTable.Rows.Remove(item.DataRow);
 		}
 
 		protected override void OnClear()
 		{
 			for (int i = 0; i < this.Count; i++)
 			{
-				this.BaseTable.Rows.Remove(((CustomerCustomerDemoItem)this[i]).DataRow);
+				if (((CustomerCustomerDemoItem)this[i]).DataRow != null)
+					this.BaseTable.Rows.Remove(((CustomerCustomerDemoItem)this[i]).DataRow);
 			}
 		}
 

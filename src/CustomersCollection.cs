@@ -219,12 +219,14 @@ namespace DIALOG {
 
 		protected override void OnRemove(int index, object value) {
 			DIALOG.Framework.IDataItem item = (DIALOG.Framework.IDataItem)value;
-			m_BaseTable.Rows.Remove(item.DataRow);
+			if (item.DataRow != null)
+				m_BaseTable.Rows.Remove(item.DataRow);
 		}
 
 		protected override void OnClear() {
 			for (int i = 0; i< this.Count;i++) {
-				this.BaseTable.Rows.Remove(this[i].DataRow);
+				if (this[i].DataRow != null)
+					this.BaseTable.Rows.Remove(this[i].DataRow);
 			}
 		}
 

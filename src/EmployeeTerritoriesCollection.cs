@@ -182,13 +182,15 @@ namespace DIALOG
 		protected override void OnRemove(int index,object value)
 		{
 			IDataItem item = (IDataItem)value;
-			this.m_BaseTable.Rows.Remove(item.DataRow);
+			if(item.DataRow != null)
+				this.m_BaseTable.Rows.Remove(item.DataRow);
 		}
 
 		protected override void OnClear()
 		{
 			for(int x=0;x<this.Count;x++)
-				this.BaseTable.Rows.Remove(this[x].DataRow);
+				if(this[x].DataRow != null)
+					this.BaseTable.Rows.Remove(this[x].DataRow);
 		}
 
 		private void Init()

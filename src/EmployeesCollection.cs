@@ -229,12 +229,14 @@ namespace DIALOG {
 		protected override void OnRemove(int index, object value) {
 			DIALOG.Framework.IDataItem item = (DIALOG.Framework.IDataItem)value;
 			// Remove DataRow from DataTable
-			m_BaseTable.Rows.Remove(item.DataRow);
+			if(item.DataRow != null)
+				m_BaseTable.Rows.Remove(item.DataRow);
 		}
 		protected override void OnClear() {
 			for(int i = 0; i < base.Count; i++) {
 				// Remove DataRow from DataTable
-				BaseTable.Rows.Remove(this[i].DataRow);
+				if(this[i].DataRow != null)
+					BaseTable.Rows.Remove(this[i].DataRow);
 			}
 		}
 		#endregion

@@ -271,7 +271,8 @@ namespace DIALOG
 			DIALOG.Framework.IDataItem item = (DIALOG.Framework.IDataItem)value;
 			// Removing the item also removes its row from BaseTable, so the list and the table
 			// stay in step.
-			m_BaseTable.Rows.Remove(item.DataRow);
+			if(item.DataRow != null)
+				m_BaseTable.Rows.Remove(item.DataRow);
 		}
 
 		/// <summary>Called by the subsystem when Clear is called.</summary>
@@ -280,7 +281,8 @@ namespace DIALOG
 			// This runs before CollectionBase empties the list, so the items are still reachable
 			// by index while their rows are removed.
 			for(int i=0; i<this.Count; i++)
-				BaseTable.Rows.Remove(this[i].DataRow);
+				if(this[i].DataRow != null)
+					BaseTable.Rows.Remove(this[i].DataRow);
 		} 
 
 		#endregion
@@ -759,14 +761,16 @@ namespace DIALOG
 		protected override void OnRemove (int index, object value) 
 		{
 			DIALOG.Framework.IDataItem item = (DIALOG.Framework.IDataItem)value;
-			m_BaseTable.Rows.Remove(item.DataRow);
+			if(item.DataRow != null)
+				m_BaseTable.Rows.Remove(item.DataRow);
 		}
 
 		/// <summary>Called by the subsystem when Clear is called.</summary>
 		protected override void OnClear()
 		{
 			for(int i=0; i<this.Count; i++)
-				BaseTable.Rows.Remove(this[i].DataRow);
+				if(this[i].DataRow != null)
+					BaseTable.Rows.Remove(this[i].DataRow);
 		} 
 
 		#endregion

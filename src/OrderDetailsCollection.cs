@@ -241,13 +241,15 @@ namespace DIALOG
 		protected override void OnRemove ( int index, object value )
 		{
 			IDataItem item = ( IDataItem ) value;
-			this.m_BaseTable.Rows.Remove(item.DataRow);
+			if (item.DataRow != null)
+				this.m_BaseTable.Rows.Remove(item.DataRow);
 		}
 
 		protected override void OnClear ()
 		{
 			for (int i = 0; i < Count; i++)
-				BaseTable.Rows.Remove(this[i].DataRow);
+				if (this[i].DataRow != null)
+					BaseTable.Rows.Remove(this[i].DataRow);
 		}
 
 		void Init ()

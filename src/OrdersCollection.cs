@@ -148,12 +148,14 @@ namespace DIALOG
         protected override void OnRemove(int index, object value)
         {
             IDataItem temp = (IDataItem)value;
-            m_BaseTable.Rows.Remove(temp.DataRow);
+            if (temp.DataRow != null)
+                m_BaseTable.Rows.Remove(temp.DataRow);
         }
         protected override void OnClear()
         {
             for (int i = 0; i < Count; i ++)
-                BaseTable.Rows.Remove(this[i].DataRow);
+                if (this[i].DataRow != null)
+                    BaseTable.Rows.Remove(this[i].DataRow);
         }
 
         /// <summary>

@@ -301,13 +301,15 @@ namespace DIALOG {
 
 			IDataItem dataItem = (IDataItem) value;
 
-			m_BaseTable.Rows.Remove(dataItem.DataRow);
+			if (dataItem.DataRow != null)
+				m_BaseTable.Rows.Remove(dataItem.DataRow);
 		}
 		
 		protected override void OnClear() {
 
 			for(int i=0; i < this.Count; i++)
-				this.BaseTable.Rows.Remove(this[i].DataRow);
+				if (this[i].DataRow != null)
+					this.BaseTable.Rows.Remove(this[i].DataRow);
 		}
 #endregion
 

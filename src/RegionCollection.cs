@@ -276,13 +276,15 @@ namespace DIALOG
 		protected override void OnRemove(int index, object value)
 		{
 			IDataItem dataItem = (IDataItem) value;
-			this.m_BaseTable.Rows.Remove(dataItem.DataRow);
+			if (dataItem.DataRow != null)
+				this.m_BaseTable.Rows.Remove(dataItem.DataRow);
 		}
 
 		protected override void OnClear()
 		{
 			for(int index = 0; index < Count; index++)
-				BaseTable.Rows.Remove(this[index].DataRow);
+				if (this[index].DataRow != null)
+					BaseTable.Rows.Remove(this[index].DataRow);
 		}
 
 		#endregion

@@ -289,7 +289,8 @@ namespace DIALOG
         protected override void OnRemove(int index, object value)
 		{
             DIALOG.Framework.IDataItem deleteItem = (DIALOG.Framework.IDataItem)value;
-            this.m_BaseTable.Rows.Remove(deleteItem.DataRow);
+            if (deleteItem.DataRow != null)
+                this.m_BaseTable.Rows.Remove(deleteItem.DataRow);
         }
 
 		/// <summary>
@@ -299,7 +300,8 @@ namespace DIALOG
 		protected override void OnClear()
 		{
             for (int i = 0; i < this.Count; i++)
-                this.BaseTable.Rows.Remove(this[i].DataRow);
+                if (this[i].DataRow != null)
+                    this.BaseTable.Rows.Remove(this[i].DataRow);
         }
 
 		/// <summary>

@@ -528,14 +528,16 @@ namespace DIALOG.Framework
 		protected override void OnRemove (int index, object value) 
 		{
 			DIALOG.Framework.IDataItem item = (DIALOG.Framework.IDataItem)value;
-			m_BaseTable.Rows.Remove(item.DataRow);
+			if(item.DataRow != null)
+				m_BaseTable.Rows.Remove(item.DataRow);
 		}
 
 		/// <summary>Called by the subsystem when Clear is called.</summary>
 		protected override void OnClear()
 		{
 			for(int i=0; i<this.Count; i++)
-				BaseTable.Rows.Remove(this[i].DataRow);
+				if(this[i].DataRow != null)
+					BaseTable.Rows.Remove(this[i].DataRow);
 		} 
 
 		#endregion

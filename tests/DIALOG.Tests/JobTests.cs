@@ -148,6 +148,15 @@ namespace DIALOG.Tests
 			links.Delete(false);
 			links.SelectAll();
 
+			ShippersCollection shippers = new ShippersCollection();
+			ShippersItem post = shippers.NewShippersItem();
+			post.CompanyName = "Northwind Post";
+			shippers.Save(false);
+			post.Delete(false);
+			shippers.Filter = "where ShipperID > 1";
+			shippers.Select();
+
+			Assert.Equal(2, shippers.Count);
 			Assert.False(customer.IsValid);
 			Assert.Equal(0, Count("Customers where CustomerID = 'ANATR'"));
 			Assert.Empty(links);
