@@ -2,7 +2,7 @@ namespace DIALOG {
 	// Customers Collection class
 	public class CustomersCollection : System.Collections.CollectionBase, DIALOG.Framework.IDataCollection {
 		// ItemAdded event backing delegate, used to control child record linking
-		private DIALOG.Framework.ItemAddedDelegate d;
+		private DIALOG.Framework.ItemAddedDelegate m_ItemAdded;
 		System.Data.DataSet m_DataSet;
 		System.Data.DataTable m_BaseTable;
 		DIALOG.Framework.IDataItem m_ParentItem;
@@ -25,12 +25,12 @@ namespace DIALOG {
 			if (collection != null) {
 				
 				string sqlStatement;
-				DIALOG.Framework.SQLServer.QueryHelper x = new DIALOG.Framework.SQLServer.QueryHelper(collection);
+				DIALOG.Framework.SQLServer.QueryHelper helper = new DIALOG.Framework.SQLServer.QueryHelper(collection);
 
 				if (collection.Filter == null)
-					sqlStatement = x.BuildAdHocSelect();
+					sqlStatement = helper.BuildAdHocSelect();
 				else
-					sqlStatement = x.BuildAdHocSelectAll() + " " + collection.Filter;
+					sqlStatement = helper.BuildAdHocSelectAll() + " " + collection.Filter;
 
 				if (sqlStatement.Length > 0) {
 					DIALOG.Framework.SQLServer.DataAccessHelper.SelectInto(sqlStatement, m_BaseTable);
@@ -65,21 +65,21 @@ namespace DIALOG {
 				//	Set the foreign keys
 				for( int relation_counter = 0; relation_counter < this.BaseTable.ParentRelations.Count; relation_counter++ )
 				{
-					System.Data.DataRelation	dr = this.BaseTable.ParentRelations[relation_counter];
-					System.Data.DataTable		dt = dr.ParentTable;
-					if( dt.Rows.Count != 1 )
+					System.Data.DataRelation	relation = this.BaseTable.ParentRelations[relation_counter];
+					System.Data.DataTable		parentTable = relation.ParentTable;
+					if( parentTable.Rows.Count != 1 )
 						continue;
 				
-					for( int row_counter = 0; row_counter < dt.Rows.Count; row_counter++ )
+					for( int row_counter = 0; row_counter < parentTable.Rows.Count; row_counter++ )
 					{
-						System.Data.DataRow	dr_parent = dt.Rows[row_counter];
+						System.Data.DataRow	parentRow = parentTable.Rows[row_counter];
 				
-						for( int pair_count = 0; pair_count < dr.ParentColumns.Length; pair_count++ )
+						for( int pair_count = 0; pair_count < relation.ParentColumns.Length; pair_count++ )
 						{
-							System.Data.DataColumn	dc_parent = dr.ParentColumns[pair_count];
-							System.Data.DataColumn	dc_child = dr.ChildColumns[pair_count];
+							System.Data.DataColumn	parentColumn = relation.ParentColumns[pair_count];
+							System.Data.DataColumn	childColumn = relation.ChildColumns[pair_count];
 				
-							item.DataRow[dc_child.ColumnName] = dr_parent[dc_parent];
+							item.DataRow[childColumn.ColumnName] = parentRow[parentColumn];
 						}
 					}
 				}
@@ -89,7 +89,7 @@ namespace DIALOG {
 
 				// We must call the eventhandler AFTER the item is
 				// added so the new item is referenced properly
-				d(item);
+				m_ItemAdded(item);
 
 			} else
 				i = this.List.IndexOf(item);
@@ -139,7 +139,7 @@ namespace DIALOG {
 		/// <param name="cascade">Flag defining if decendents are processed as well.</param>
 		public void Delete(bool cascade) {
 			for (int i = 0; i < this.Count; i++) {
-				DIALOG.Framework.IDataItem item = (DIALOG.Framework.IDataItem)(this[i]);
+				DIALOG.Framework.IDataItem item = this[i];
 				item.DataRow.Delete();
 			}
 			DIALOG.Framework.SQLServer.DataAccessHelper.Save(this, cascade);
@@ -147,12 +147,12 @@ namespace DIALOG {
 
 		public void Select() {
 			string sqlStatement;
-			DIALOG.Framework.SQLServer.QueryHelper x = new DIALOG.Framework.SQLServer.QueryHelper(this);
+			DIALOG.Framework.SQLServer.QueryHelper helper = new DIALOG.Framework.SQLServer.QueryHelper(this);
 
 			if (this.Filter == null)
-				sqlStatement = x.BuildAdHocSelect();
+				sqlStatement = helper.BuildAdHocSelect();
 			else
-				sqlStatement = x.BuildAdHocSelectAll() + " " + this.Filter;
+				sqlStatement = helper.BuildAdHocSelectAll() + " " + this.Filter;
 
 			this.Clear();
 			if (sqlStatement.Length > 0) {
@@ -209,11 +209,11 @@ namespace DIALOG {
         internal event DIALOG.Framework.ItemAddedDelegate ItemAdded {
 			[ System.Runtime.CompilerServices.MethodImplAttribute( System.Runtime.CompilerServices.MethodImplOptions.Synchronized ) ]
 			add {
-                d = (DIALOG.Framework.ItemAddedDelegate) System.Delegate.Combine( d, value );
+                m_ItemAdded += value;
             }
 			[ System.Runtime.CompilerServices.MethodImplAttribute( System.Runtime.CompilerServices.MethodImplOptions.Synchronized ) ]
 			remove {
-                d = (DIALOG.Framework.ItemAddedDelegate) System.Delegate.Remove( d, value );
+                m_ItemAdded -= value;
             }
         }
 
@@ -235,8 +235,8 @@ namespace DIALOG {
 
             m_DataSet.Tables.Add( "Customers" );
             m_BaseTable = m_DataSet.Tables["Customers"];
-            System.Collections.ArrayList ar = new System.Collections.ArrayList();
-            System.Data.DataColumn[] pC;
+            System.Collections.ArrayList primaryKeyColumns = new System.Collections.ArrayList();
+            System.Data.DataColumn[] primaryKeys;
 
             // CustomerID
             System.Data.DataColumn CustomerIDColumn = new System.Data.DataColumn();
@@ -244,7 +244,7 @@ namespace DIALOG {
             CustomerIDColumn.DataType = typeof(System.String);
             CustomerIDColumn.Unique = true;
             CustomerIDColumn.AllowDBNull = false;
-            ar.Add(CustomerIDColumn);
+            primaryKeyColumns.Add(CustomerIDColumn);
             m_DataSet.Tables["Customers"].Columns.Add(CustomerIDColumn);
 
             // CompanyName
@@ -309,12 +309,12 @@ namespace DIALOG {
             m_DataSet.Tables["Customers"].Columns.Add(FaxColumn);
 
             // Setup primary key definition.
-            pC = new System.Data.DataColumn[ar.Count];
-            ar.CopyTo(pC);
-            m_DataSet.Tables["Customers"].PrimaryKey = pC;
+            primaryKeys = new System.Data.DataColumn[primaryKeyColumns.Count];
+            primaryKeyColumns.CopyTo(primaryKeys);
+            m_DataSet.Tables["Customers"].PrimaryKey = primaryKeys;
 
             m_DataSet.Tables.Add( "Orders" );
-            ar = new System.Collections.ArrayList();
+            primaryKeyColumns = new System.Collections.ArrayList();
 
             // OrderID
             System.Data.DataColumn OrderIDColumn = new System.Data.DataColumn();
@@ -325,7 +325,7 @@ namespace DIALOG {
             OrderIDColumn.AutoIncrementStep = -1;
             OrderIDColumn.Unique = true;
             OrderIDColumn.AllowDBNull = false;
-            ar.Add(OrderIDColumn);
+            primaryKeyColumns.Add(OrderIDColumn);
             m_DataSet.Tables["Orders"].Columns.Add(OrderIDColumn);
 
             // CustomerID
@@ -407,12 +407,12 @@ namespace DIALOG {
             m_DataSet.Tables["Orders"].Columns.Add(ShipCountryColumn);
 
             // Setup primary key definition.
-            pC = new System.Data.DataColumn[ar.Count];
-            ar.CopyTo(pC);
-            m_DataSet.Tables["Orders"].PrimaryKey = pC;
+            primaryKeys = new System.Data.DataColumn[primaryKeyColumns.Count];
+            primaryKeyColumns.CopyTo(primaryKeys);
+            m_DataSet.Tables["Orders"].PrimaryKey = primaryKeys;
 
             m_DataSet.Tables.Add( "CustomerCustomerDemo" );
-            ar = new System.Collections.ArrayList();
+            primaryKeyColumns = new System.Collections.ArrayList();
 
             // CustomerID
             System.Data.DataColumn CustomerIDColumn2 = new System.Data.DataColumn();
@@ -420,7 +420,7 @@ namespace DIALOG {
             CustomerIDColumn2.DataType = typeof(System.String);
             CustomerIDColumn2.Unique = true;
             CustomerIDColumn2.AllowDBNull = false;
-            ar.Add(CustomerIDColumn2);
+            primaryKeyColumns.Add(CustomerIDColumn2);
             m_DataSet.Tables["CustomerCustomerDemo"].Columns.Add(CustomerIDColumn2);
 
             // CustomerTypeID
@@ -429,19 +429,19 @@ namespace DIALOG {
             CustomerTypeIDColumn.DataType = typeof(System.String);
             CustomerTypeIDColumn.Unique = true;
             CustomerTypeIDColumn.AllowDBNull = false;
-            ar.Add(CustomerTypeIDColumn);
+            primaryKeyColumns.Add(CustomerTypeIDColumn);
             m_DataSet.Tables["CustomerCustomerDemo"].Columns.Add(CustomerTypeIDColumn);
 
             // Setup primary key definition.
-            pC = new System.Data.DataColumn[ar.Count];
-            ar.CopyTo(pC);
-            m_DataSet.Tables["CustomerCustomerDemo"].PrimaryKey = pC;
+            primaryKeys = new System.Data.DataColumn[primaryKeyColumns.Count];
+            primaryKeyColumns.CopyTo(primaryKeys);
+            m_DataSet.Tables["CustomerCustomerDemo"].PrimaryKey = primaryKeys;
 
 			m_DataSet.Relations.Add("CustomersCustomerIDOrdersCustomerID", m_DataSet.Tables["Customers"].Columns["CustomerID"], m_DataSet.Tables["Orders"].Columns["CustomerID"]);
 			m_DataSet.Relations.Add("CustomersCustomerIDCustomerCustomerDemoCustomerID", m_DataSet.Tables["Customers"].Columns["CustomerID"], m_DataSet.Tables["CustomerCustomerDemo"].Columns["CustomerID"]);
 			m_DataSet.EnforceConstraints = false;
 
-			d += new DIALOG.Framework.ItemAddedDelegate(ItemAddedHandler);
+			m_ItemAdded += new DIALOG.Framework.ItemAddedDelegate(ItemAddedHandler);
 		}
 
 		private void ItemAddedHandler(DIALOG.Framework.IDataItem item) {

@@ -189,11 +189,11 @@ namespace DIALOG {
 					OrdersItem item = new OrdersItem();
 
 					for (int i = 0; i < item.Collection.BaseTable.ParentRelations.Count; i++) {
-						System.Data.DataRelation dr = item.Collection.BaseTable.ParentRelations[i];
-						if (dr.ParentTable.TableName == this.DataRow.Table.TableName) {
-							for (int j = 0; j < dr.ChildColumns.Length; j++) {
-								System.Data.DataColumn dcParent = dr.ParentColumns[j];
-								System.Data.DataColumn dcChild = dr.ChildColumns[j];
+						System.Data.DataRelation relation = item.Collection.BaseTable.ParentRelations[i];
+						if (relation.ParentTable.TableName == this.DataRow.Table.TableName) {
+							for (int j = 0; j < relation.ChildColumns.Length; j++) {
+								System.Data.DataColumn dcParent = relation.ParentColumns[j];
+								System.Data.DataColumn dcChild = relation.ChildColumns[j];
 								item.DataRow[dcChild] = DataRow[dcParent.ColumnName];
 							}
 						}
@@ -230,11 +230,11 @@ namespace DIALOG {
 					CustomerCustomerDemoItem item = new CustomerCustomerDemoItem();
 
 					for (int i = 0; i < item.Collection.BaseTable.ParentRelations.Count; i++) {
-						System.Data.DataRelation dr = item.Collection.BaseTable.ParentRelations[i];
-						if (dr.ParentTable.TableName == this.DataRow.Table.TableName) {
-							for (int j = 0; j < dr.ChildColumns.Length; j++) {
-								System.Data.DataColumn dcParent = dr.ParentColumns[j];
-								System.Data.DataColumn dcChild = dr.ChildColumns[j];
+						System.Data.DataRelation relation = item.Collection.BaseTable.ParentRelations[i];
+						if (relation.ParentTable.TableName == this.DataRow.Table.TableName) {
+							for (int j = 0; j < relation.ChildColumns.Length; j++) {
+								System.Data.DataColumn dcParent = relation.ParentColumns[j];
+								System.Data.DataColumn dcChild = relation.ChildColumns[j];
 								item.DataRow[dcChild] = DataRow[dcParent.ColumnName];
 							}
 						}
@@ -462,20 +462,20 @@ namespace DIALOG {
 		internal System.Data.DataSet GetDataSet()
 		{
 			//	Create the data set
-			System.Data.DataSet m_DataSet = m_Collection.DataSet.Clone();
-			m_DataSet.Tables["Customers"].ImportRow(DataRow);
+			System.Data.DataSet dataSet = m_Collection.DataSet.Clone();
+			dataSet.Tables["Customers"].ImportRow(DataRow);
 
 			//	Now add all the child records
 			System.Data.DataRow[] rows;
 			rows = DataRow.GetChildRows("CustomersCustomerIDOrdersCustomerID");
 			for( int child_counter = 0; child_counter < rows.Length; child_counter++ )
-				m_DataSet.Tables["Orders"].ImportRow( rows[child_counter] );
+				dataSet.Tables["Orders"].ImportRow( rows[child_counter] );
 
 			rows = DataRow.GetChildRows("CustomersCustomerIDCustomerCustomerDemoCustomerID");
 			for( int child_counter = 0; child_counter < rows.Length; child_counter++ )
-				m_DataSet.Tables["CustomerCustomerDemo"].ImportRow( rows[child_counter] );
+				dataSet.Tables["CustomerCustomerDemo"].ImportRow( rows[child_counter] );
 
-			return m_DataSet;
+			return dataSet;
 		}
 
 		private void Init() {
