@@ -9,7 +9,7 @@ namespace DIALOG {
 	///The Employees Collection object.
 	/// </summary>
 	public class EmployeesCollection : System.Collections.CollectionBase, DIALOG.Framework.IDataCollection {
-		private event ItemAddedDelegate e;
+		private event ItemAddedDelegate m_ItemAdded;
 		private DataSet m_DataSet;
 		private DataTable m_BaseTable;
 		// Active parent
@@ -88,7 +88,7 @@ namespace DIALOG {
 				MergeHelper.Merge(item, m_DataSet);
 
 				index = base.List.Add(item);
-				e(item);
+				m_ItemAdded(item);
 			}
 			else {
 				index = base.List.IndexOf(item);
@@ -217,10 +217,10 @@ namespace DIALOG {
 		/// </summary>
 		internal event ItemAddedDelegate ItemAdded {
 			add {
-				e += value;
+				m_ItemAdded += value;
 			}
 			remove {
-				e -= value;
+				m_ItemAdded -= value;
 			}
 		}
 		#endregion
@@ -247,16 +247,16 @@ namespace DIALOG {
 			m_DataSet.Tables.Add("Employees");
 			m_BaseTable = m_DataSet.Tables["Employees"];
 				
-			ArrayList tempList = new ArrayList();
+			ArrayList primaryKeyColumns = new ArrayList();
 				
 			// Construct Schema
-			DataColumn parameter;
+			DataColumn column;
 
 
 
-			parameter = new DataColumn();
-			parameter.ColumnName = "EmployeeID";
-			parameter.DataType = typeof(System.Int32);
+			column = new DataColumn();
+			column.ColumnName = "EmployeeID";
+			column.DataType = typeof(System.Int32);
 
 
 
@@ -264,222 +264,222 @@ namespace DIALOG {
 			// DataColumn.AutoIncrement = True
 			// DataColumn.Unique        = True
 			// DataColumn.Nullable      = False
-			parameter.AutoIncrement = true;
-			parameter.AutoIncrementSeed = -1;
-			parameter.AutoIncrementStep = -1;
-			parameter.Unique = true;
-			parameter.AllowDBNull = false;
+			column.AutoIncrement = true;
+			column.AutoIncrementSeed = -1;
+			column.AutoIncrementStep = -1;
+			column.Unique = true;
+			column.AllowDBNull = false;
 			
 
 
 
-			tempList.Add(parameter);
-			m_DataSet.Tables["Employees"].Columns.Add(parameter);
+			primaryKeyColumns.Add(column);
+			m_DataSet.Tables["Employees"].Columns.Add(column);
 
 
-			parameter = new DataColumn();
-			parameter.ColumnName = "LastName";
-			parameter.DataType = typeof(System.String);
-
-
-			// DataColumn.Nullable = False
-			parameter.AllowDBNull = false;
-
-
-			m_DataSet.Tables["Employees"].Columns.Add(parameter);
-
-
-			parameter = new DataColumn();
-			parameter.ColumnName = "FirstName";
-			parameter.DataType = typeof(System.String);
+			column = new DataColumn();
+			column.ColumnName = "LastName";
+			column.DataType = typeof(System.String);
 
 
 			// DataColumn.Nullable = False
-			parameter.AllowDBNull = false;
+			column.AllowDBNull = false;
 
 
-			m_DataSet.Tables["Employees"].Columns.Add(parameter);
+			m_DataSet.Tables["Employees"].Columns.Add(column);
 
 
-			parameter = new DataColumn();
-			parameter.ColumnName = "Title";
-			parameter.DataType = typeof(System.String);
+			column = new DataColumn();
+			column.ColumnName = "FirstName";
+			column.DataType = typeof(System.String);
 
 
+			// DataColumn.Nullable = False
+			column.AllowDBNull = false;
 
 
+			m_DataSet.Tables["Employees"].Columns.Add(column);
 
-			m_DataSet.Tables["Employees"].Columns.Add(parameter);
 
+			column = new DataColumn();
+			column.ColumnName = "Title";
+			column.DataType = typeof(System.String);
 
-			parameter = new DataColumn();
-			parameter.ColumnName = "TitleOfCourtesy";
-			parameter.DataType = typeof(System.String);
 
 
 
 
+			m_DataSet.Tables["Employees"].Columns.Add(column);
 
-			m_DataSet.Tables["Employees"].Columns.Add(parameter);
 
+			column = new DataColumn();
+			column.ColumnName = "TitleOfCourtesy";
+			column.DataType = typeof(System.String);
 
-			parameter = new DataColumn();
-			parameter.ColumnName = "BirthDate";
-			parameter.DataType = typeof(System.DateTime);
 
 
 
 
+			m_DataSet.Tables["Employees"].Columns.Add(column);
 
-			m_DataSet.Tables["Employees"].Columns.Add(parameter);
 
+			column = new DataColumn();
+			column.ColumnName = "BirthDate";
+			column.DataType = typeof(System.DateTime);
 
-			parameter = new DataColumn();
-			parameter.ColumnName = "HireDate";
-			parameter.DataType = typeof(System.DateTime);
 
 
 
 
+			m_DataSet.Tables["Employees"].Columns.Add(column);
 
-			m_DataSet.Tables["Employees"].Columns.Add(parameter);
 
+			column = new DataColumn();
+			column.ColumnName = "HireDate";
+			column.DataType = typeof(System.DateTime);
 
-			parameter = new DataColumn();
-			parameter.ColumnName = "Address";
-			parameter.DataType = typeof(System.String);
 
 
 
 
+			m_DataSet.Tables["Employees"].Columns.Add(column);
 
-			m_DataSet.Tables["Employees"].Columns.Add(parameter);
 
+			column = new DataColumn();
+			column.ColumnName = "Address";
+			column.DataType = typeof(System.String);
 
-			parameter = new DataColumn();
-			parameter.ColumnName = "City";
-			parameter.DataType = typeof(System.String);
 
 
 
 
+			m_DataSet.Tables["Employees"].Columns.Add(column);
 
-			m_DataSet.Tables["Employees"].Columns.Add(parameter);
 
+			column = new DataColumn();
+			column.ColumnName = "City";
+			column.DataType = typeof(System.String);
 
-			parameter = new DataColumn();
-			parameter.ColumnName = "Region";
-			parameter.DataType = typeof(System.String);
 
 
 
 
+			m_DataSet.Tables["Employees"].Columns.Add(column);
 
-			m_DataSet.Tables["Employees"].Columns.Add(parameter);
 
+			column = new DataColumn();
+			column.ColumnName = "Region";
+			column.DataType = typeof(System.String);
 
-			parameter = new DataColumn();
-			parameter.ColumnName = "PostalCode";
-			parameter.DataType = typeof(System.String);
 
 
 
 
+			m_DataSet.Tables["Employees"].Columns.Add(column);
 
-			m_DataSet.Tables["Employees"].Columns.Add(parameter);
 
+			column = new DataColumn();
+			column.ColumnName = "PostalCode";
+			column.DataType = typeof(System.String);
 
-			parameter = new DataColumn();
-			parameter.ColumnName = "Country";
-			parameter.DataType = typeof(System.String);
 
 
 
 
+			m_DataSet.Tables["Employees"].Columns.Add(column);
 
-			m_DataSet.Tables["Employees"].Columns.Add(parameter);
 
+			column = new DataColumn();
+			column.ColumnName = "Country";
+			column.DataType = typeof(System.String);
 
-			parameter = new DataColumn();
-			parameter.ColumnName = "HomePhone";
-			parameter.DataType = typeof(System.String);
 
 
 
 
+			m_DataSet.Tables["Employees"].Columns.Add(column);
 
-			m_DataSet.Tables["Employees"].Columns.Add(parameter);
 
+			column = new DataColumn();
+			column.ColumnName = "HomePhone";
+			column.DataType = typeof(System.String);
 
-			parameter = new DataColumn();
-			parameter.ColumnName = "Extension";
-			parameter.DataType = typeof(System.String);
 
 
 
 
+			m_DataSet.Tables["Employees"].Columns.Add(column);
 
-			m_DataSet.Tables["Employees"].Columns.Add(parameter);
 
+			column = new DataColumn();
+			column.ColumnName = "Extension";
+			column.DataType = typeof(System.String);
 
-			parameter = new DataColumn();
-			parameter.ColumnName = "Photo";
-			parameter.DataType = typeof(System.Byte[]);
 
 
 
 
+			m_DataSet.Tables["Employees"].Columns.Add(column);
 
-			m_DataSet.Tables["Employees"].Columns.Add(parameter);
 
+			column = new DataColumn();
+			column.ColumnName = "Photo";
+			column.DataType = typeof(System.Byte[]);
 
-			parameter = new DataColumn();
-			parameter.ColumnName = "Notes";
-			parameter.DataType = typeof(System.String);
 
 
 
 
+			m_DataSet.Tables["Employees"].Columns.Add(column);
 
-			m_DataSet.Tables["Employees"].Columns.Add(parameter);
 
+			column = new DataColumn();
+			column.ColumnName = "Notes";
+			column.DataType = typeof(System.String);
 
-			parameter = new DataColumn();
-			parameter.ColumnName = "ReportsTo";
-			parameter.DataType = typeof(System.Int32);
 
 
 
 
+			m_DataSet.Tables["Employees"].Columns.Add(column);
 
-			m_DataSet.Tables["Employees"].Columns.Add(parameter);
 
+			column = new DataColumn();
+			column.ColumnName = "ReportsTo";
+			column.DataType = typeof(System.Int32);
 
-			parameter = new DataColumn();
-			parameter.ColumnName = "PhotoPath";
-			parameter.DataType = typeof(System.String);
 
 
 
 
+			m_DataSet.Tables["Employees"].Columns.Add(column);
 
-			m_DataSet.Tables["Employees"].Columns.Add(parameter);
 
-			DataColumn[] pkParameter = new DataColumn[tempList.Count];
-			tempList.CopyTo(pkParameter);
-			m_DataSet.Tables["Employees"].PrimaryKey = pkParameter;
+			column = new DataColumn();
+			column.ColumnName = "PhotoPath";
+			column.DataType = typeof(System.String);
+
+
+
+
+
+			m_DataSet.Tables["Employees"].Columns.Add(column);
+
+			DataColumn[] primaryKeys = new DataColumn[primaryKeyColumns.Count];
+			primaryKeyColumns.CopyTo(primaryKeys);
+			m_DataSet.Tables["Employees"].PrimaryKey = primaryKeys;
 
 			m_DataSet.Tables.Add("Orders");
 				
-			tempList = new ArrayList();
+			primaryKeyColumns = new ArrayList();
 				
 			// Construct Schema
 			
 
 
-			parameter = new DataColumn();
-			parameter.ColumnName = "OrderID";
-			parameter.DataType = typeof(System.Int32);
+			column = new DataColumn();
+			column.ColumnName = "OrderID";
+			column.DataType = typeof(System.Int32);
 
 
 
@@ -488,207 +488,207 @@ namespace DIALOG {
 			// DataColumn.AutoIncrement = True
 			// DataColumn.Unique        = True
 			// DataColumn.Nullable      = False
-			parameter.AutoIncrement = true;
-			parameter.AutoIncrementSeed = -1;
-			parameter.AutoIncrementStep = -1;
-			parameter.Unique = true;
-			parameter.AllowDBNull = false;
+			column.AutoIncrement = true;
+			column.AutoIncrementSeed = -1;
+			column.AutoIncrementStep = -1;
+			column.Unique = true;
+			column.AllowDBNull = false;
 			
 
 
 
-			tempList.Add(parameter);
-			m_DataSet.Tables["Orders"].Columns.Add(parameter);
+			primaryKeyColumns.Add(column);
+			m_DataSet.Tables["Orders"].Columns.Add(column);
 
 
-			parameter = new DataColumn();
-			parameter.ColumnName = "CustomerID";
-			parameter.DataType = typeof(System.String);
+			column = new DataColumn();
+			column.ColumnName = "CustomerID";
+			column.DataType = typeof(System.String);
 
 
 
 
 
-			m_DataSet.Tables["Orders"].Columns.Add(parameter);
+			m_DataSet.Tables["Orders"].Columns.Add(column);
 
 
-			parameter = new DataColumn();
-			parameter.ColumnName = "EmployeeID";
-			parameter.DataType = typeof(System.Int32);
+			column = new DataColumn();
+			column.ColumnName = "EmployeeID";
+			column.DataType = typeof(System.Int32);
 
 
 
 
 
-			m_DataSet.Tables["Orders"].Columns.Add(parameter);
+			m_DataSet.Tables["Orders"].Columns.Add(column);
 
 
-			parameter = new DataColumn();
-			parameter.ColumnName = "OrderDate";
-			parameter.DataType = typeof(System.DateTime);
+			column = new DataColumn();
+			column.ColumnName = "OrderDate";
+			column.DataType = typeof(System.DateTime);
 
 
 
 
 
-			m_DataSet.Tables["Orders"].Columns.Add(parameter);
+			m_DataSet.Tables["Orders"].Columns.Add(column);
 
 
-			parameter = new DataColumn();
-			parameter.ColumnName = "RequiredDate";
-			parameter.DataType = typeof(System.DateTime);
+			column = new DataColumn();
+			column.ColumnName = "RequiredDate";
+			column.DataType = typeof(System.DateTime);
 
 
 
 
 
-			m_DataSet.Tables["Orders"].Columns.Add(parameter);
+			m_DataSet.Tables["Orders"].Columns.Add(column);
 
 
-			parameter = new DataColumn();
-			parameter.ColumnName = "ShippedDate";
-			parameter.DataType = typeof(System.DateTime);
+			column = new DataColumn();
+			column.ColumnName = "ShippedDate";
+			column.DataType = typeof(System.DateTime);
 
 
 
 
 
-			m_DataSet.Tables["Orders"].Columns.Add(parameter);
+			m_DataSet.Tables["Orders"].Columns.Add(column);
 
 
-			parameter = new DataColumn();
-			parameter.ColumnName = "ShipVia";
-			parameter.DataType = typeof(System.Int32);
+			column = new DataColumn();
+			column.ColumnName = "ShipVia";
+			column.DataType = typeof(System.Int32);
 
 
 
 
 
-			m_DataSet.Tables["Orders"].Columns.Add(parameter);
+			m_DataSet.Tables["Orders"].Columns.Add(column);
 
 
-			parameter = new DataColumn();
-			parameter.ColumnName = "Freight";
-			parameter.DataType = typeof(System.Decimal);
+			column = new DataColumn();
+			column.ColumnName = "Freight";
+			column.DataType = typeof(System.Decimal);
 
 
 
 
 
-			m_DataSet.Tables["Orders"].Columns.Add(parameter);
+			m_DataSet.Tables["Orders"].Columns.Add(column);
 
 
-			parameter = new DataColumn();
-			parameter.ColumnName = "ShipName";
-			parameter.DataType = typeof(System.String);
+			column = new DataColumn();
+			column.ColumnName = "ShipName";
+			column.DataType = typeof(System.String);
 
 
 
 
 
-			m_DataSet.Tables["Orders"].Columns.Add(parameter);
+			m_DataSet.Tables["Orders"].Columns.Add(column);
 
 
-			parameter = new DataColumn();
-			parameter.ColumnName = "ShipAddress";
-			parameter.DataType = typeof(System.String);
+			column = new DataColumn();
+			column.ColumnName = "ShipAddress";
+			column.DataType = typeof(System.String);
 
 
 
 
 
-			m_DataSet.Tables["Orders"].Columns.Add(parameter);
+			m_DataSet.Tables["Orders"].Columns.Add(column);
 
 
-			parameter = new DataColumn();
-			parameter.ColumnName = "ShipCity";
-			parameter.DataType = typeof(System.String);
+			column = new DataColumn();
+			column.ColumnName = "ShipCity";
+			column.DataType = typeof(System.String);
 
 
 
 
 
-			m_DataSet.Tables["Orders"].Columns.Add(parameter);
+			m_DataSet.Tables["Orders"].Columns.Add(column);
 
 
-			parameter = new DataColumn();
-			parameter.ColumnName = "ShipRegion";
-			parameter.DataType = typeof(System.String);
+			column = new DataColumn();
+			column.ColumnName = "ShipRegion";
+			column.DataType = typeof(System.String);
 
 
 
 
 
-			m_DataSet.Tables["Orders"].Columns.Add(parameter);
+			m_DataSet.Tables["Orders"].Columns.Add(column);
 
 
-			parameter = new DataColumn();
-			parameter.ColumnName = "ShipPostalCode";
-			parameter.DataType = typeof(System.String);
+			column = new DataColumn();
+			column.ColumnName = "ShipPostalCode";
+			column.DataType = typeof(System.String);
 
 
 
 
 
-			m_DataSet.Tables["Orders"].Columns.Add(parameter);
+			m_DataSet.Tables["Orders"].Columns.Add(column);
 
 
-			parameter = new DataColumn();
-			parameter.ColumnName = "ShipCountry";
-			parameter.DataType = typeof(System.String);
+			column = new DataColumn();
+			column.ColumnName = "ShipCountry";
+			column.DataType = typeof(System.String);
 
 
 
 
 
-			m_DataSet.Tables["Orders"].Columns.Add(parameter);
+			m_DataSet.Tables["Orders"].Columns.Add(column);
 
-			pkParameter = new DataColumn[tempList.Count];
-			tempList.CopyTo(pkParameter);
-			m_DataSet.Tables["Orders"].PrimaryKey = pkParameter;
+			primaryKeys = new DataColumn[primaryKeyColumns.Count];
+			primaryKeyColumns.CopyTo(primaryKeys);
+			m_DataSet.Tables["Orders"].PrimaryKey = primaryKeys;
 
 			m_DataSet.Tables.Add("EmployeeTerritories");
 				
-			tempList = new ArrayList();
+			primaryKeyColumns = new ArrayList();
 				
 			// Construct Schema
 			
 
 
-			parameter = new DataColumn();
-			parameter.ColumnName = "EmployeeID";
-			parameter.DataType = typeof(System.Int32);
+			column = new DataColumn();
+			column.ColumnName = "EmployeeID";
+			column.DataType = typeof(System.Int32);
 
 
 			// SPECIFICATIONS FOR PRIMARY KEY
 			// DataColumn.AutoIncrement = False
 			// DataColumn.Unique        = True
 			// DataColumn.Nullable      = False
-			parameter.Unique = true;
-			parameter.AllowDBNull = false;
+			column.Unique = true;
+			column.AllowDBNull = false;
 
-			tempList.Add(parameter);
-			m_DataSet.Tables["EmployeeTerritories"].Columns.Add(parameter);
+			primaryKeyColumns.Add(column);
+			m_DataSet.Tables["EmployeeTerritories"].Columns.Add(column);
 
 
-			parameter = new DataColumn();
-			parameter.ColumnName = "TerritoryID";
-			parameter.DataType = typeof(System.String);
+			column = new DataColumn();
+			column.ColumnName = "TerritoryID";
+			column.DataType = typeof(System.String);
 
 
 			// SPECIFICATIONS FOR PRIMARY KEY
 			// DataColumn.AutoIncrement = False
 			// DataColumn.Unique        = True
 			// DataColumn.Nullable      = False
-			parameter.Unique = true;
-			parameter.AllowDBNull = false;
+			column.Unique = true;
+			column.AllowDBNull = false;
 
-			tempList.Add(parameter);
-			m_DataSet.Tables["EmployeeTerritories"].Columns.Add(parameter);
+			primaryKeyColumns.Add(column);
+			m_DataSet.Tables["EmployeeTerritories"].Columns.Add(column);
 
-			pkParameter = new DataColumn[tempList.Count];
-			tempList.CopyTo(pkParameter);
-			m_DataSet.Tables["EmployeeTerritories"].PrimaryKey = pkParameter;
+			primaryKeys = new DataColumn[primaryKeyColumns.Count];
+			primaryKeyColumns.CopyTo(primaryKeys);
+			m_DataSet.Tables["EmployeeTerritories"].PrimaryKey = primaryKeys;
 
 			
 			m_DataSet.Relations.Add(new System.Data.DataRelation("EmployeesEmployeeIDOrdersEmployeeID", 
@@ -700,7 +700,7 @@ namespace DIALOG {
 			// Removing a manager's row must not mark the reports' rows deleted.
 			m_DataSet.Relations["EmployeesEmployeeIDEmployeesReportsTo"].ChildKeyConstraint.DeleteRule = Rule.None;
 			m_DataSet.EnforceConstraints = false;
-			e += new ItemAddedDelegate(ItemAddedHandler);
+			m_ItemAdded += new ItemAddedDelegate(ItemAddedHandler);
 		}
 		private void ItemAddedHandler(IDataItem item) {}
 		#endregion
