@@ -79,7 +79,7 @@ namespace DIALOG
 		/// <returns></returns>
 		public int Add(DIALOG.ShippersItem item) 
 		{
-            int r = -1;
+            int index = -1;
 
             if (!this.List.Contains(item))
             {
@@ -103,13 +103,13 @@ namespace DIALOG
                 }
 
                 DIALOG.Framework.MergeHelper.Merge(item, this.m_DataSet);
-                r = this.List.Add(item);
-                this.k_ItemAdded(item);
+                index = this.List.Add(item);
+                this.m_ItemAdded(item);
             }
             else
-                r = this.List.IndexOf(item);
+                index = this.List.IndexOf(item);
 
-            return r;
+            return index;
 		}
 	
 		/// <summary>
@@ -270,13 +270,11 @@ namespace DIALOG
 		{
 			add
 			{
-				this.k_ItemAdded = 
-					(DIALOG.Framework.ItemAddedDelegate)System.Delegate.Combine(this.k_ItemAdded, value);
+				this.m_ItemAdded += value;
 			}
 			remove
 			{
-				this.k_ItemAdded =
-					(DIALOG.Framework.ItemAddedDelegate)System.Delegate.Remove(this.k_ItemAdded, value);
+				this.m_ItemAdded -= value;
 			}
 		}
 
@@ -474,7 +472,7 @@ namespace DIALOG
             }
         }
 
-		private DIALOG.Framework.ItemAddedDelegate k_ItemAdded;
+		private DIALOG.Framework.ItemAddedDelegate m_ItemAdded;
 		private System.Data.DataSet m_DataSet;
         private System.Data.DataTable m_BaseTable;
 		private DIALOG.Framework.IDataItem m_ParentItem;
