@@ -38,7 +38,7 @@ namespace DIALOG
 			{
 				// Create new Orders objects for each entry in the supplied collection
 				// using an ad hoc query.
-				QueryHelper helper = new QueryHelper((Framework.IDataCollection)collection);
+				QueryHelper helper = new QueryHelper(collection);
 				string query;
 						if (collection.Filter == null)
 					query = helper.BuildAdHocSelect();
@@ -147,9 +147,9 @@ namespace DIALOG
 
         protected override void OnRemove(int index, object value)
         {
-            IDataItem temp = (IDataItem)value;
-            if (temp.DataRow != null)
-                m_BaseTable.Rows.Remove(temp.DataRow);
+            IDataItem item = (IDataItem)value;
+            if (item.DataRow != null)
+                m_BaseTable.Rows.Remove(item.DataRow);
         }
         protected override void OnClear()
         {
@@ -197,7 +197,7 @@ namespace DIALOG
         public void Select()
         {
             String query;
-            QueryHelper helper = new QueryHelper((Framework.IDataCollection)this);
+            QueryHelper helper = new QueryHelper(this);
             if (Filter == null)
                 query = helper.BuildAdHocSelect();
             else
@@ -215,7 +215,7 @@ namespace DIALOG
         /// </summary>
         public void SelectAll()
         {
-            QueryHelper helper = new QueryHelper((Framework.IDataCollection)this);
+            QueryHelper helper = new QueryHelper(this);
             string query = helper.BuildAdHocSelectAll();
             int rowsBefore = m_BaseTable.Rows.Count;
             DataAccessHelper.SelectInto(query, m_BaseTable);
@@ -252,7 +252,7 @@ namespace DIALOG
 		{
 			get
 			{
-				return (IList)List;
+				return List;
 			}
 		}
 
