@@ -125,7 +125,7 @@ namespace DIALOG
 		{
 			for (int i=0; i<Count; i++)
 			{
-				IDataItem item = (IDataItem) this[i];
+				IDataItem item = this[i];
 				item.DataRow.Delete();
 			}
 			DataAccessHelper.Save(this, cascade);

@@ -286,8 +286,8 @@ namespace DIALOG
 		{
 			for (int i = 0; i < this.Count; i++)
 			{
-				if (((CustomerCustomerDemoItem)this[i]).DataRow != null)
-					this.BaseTable.Rows.Remove(((CustomerCustomerDemoItem)this[i]).DataRow);
+				if (this[i].DataRow != null)
+					this.BaseTable.Rows.Remove(this[i].DataRow);
 			}
 		}
 

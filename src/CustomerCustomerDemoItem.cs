@@ -139,7 +139,7 @@ namespace DIALOG
 			{
 				if (value != null)
 				{
-					CustomersItem item = (CustomersItem)value;
+					CustomersItem item = value;
 					for (int i=0; i<m_ActiveParents.Count; i++)
 					{
 						if (m_ActiveParents[i].GetType()==item.GetType())
@@ -212,7 +212,7 @@ namespace DIALOG
 			{
 				if (value != null)
 				{
-					CustomerDemographicsItem item = (CustomerDemographicsItem)value;
+					CustomerDemographicsItem item = value;
 					for (int i=0; i<m_ActiveParents.Count; i++)
 					{
 						if (m_ActiveParents[i].GetType()==item.GetType())

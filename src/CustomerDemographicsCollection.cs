@@ -284,8 +284,8 @@ namespace DIALOG
 		{
 			for (int i = 0; i < this.Count; i++)
 			{
-				if (((CustomerDemographicsItem)this[i]).DataRow != null)
-					this.BaseTable.Rows.Remove(((CustomerDemographicsItem)this[i]).DataRow);
+				if (this[i].DataRow != null)
+					this.BaseTable.Rows.Remove(this[i].DataRow);
 			}
 		}
 

@@ -514,7 +514,7 @@ namespace DIALOG
 				// ReportsToSetNull to detach.
 				if (value != null)
 				{
-					EmployeesItem item = (EmployeesItem)value;
+					EmployeesItem item = value;
 
 					// Release any old instances
 					for (int index = 0; index < m_ActiveParents.Count; index++)

@@ -961,8 +961,8 @@ namespace DIALOG
 			if(items.Count == 1)
 			{
 				m_Collection = items;
-				m_ActiveCollections = ((TerritoriesItem)m_Collection[0]).ActiveCollections;
-				m_ActiveParents = ((TerritoriesItem)m_Collection[0]).ActiveParents;
+				m_ActiveCollections = m_Collection[0].ActiveCollections;
+				m_ActiveParents = m_Collection[0].ActiveParents;
 				m_DataRow = m_Collection[0].DataRow;
 			}
 		}
@@ -1060,7 +1060,7 @@ namespace DIALOG
 					collection = new EmployeeTerritoriesCollection(item.Collection);
 
 					for(int i=0; i<collection.Items.Count; i++)
-						DIALOG.Framework.MergeHelper.Merge((DIALOG.Framework.IDataItem)collection[i], m_Collection.DataSet);
+						DIALOG.Framework.MergeHelper.Merge(collection[i], m_Collection.DataSet);
 
 					// The child collection is pointed at this item's DataSet, so that saving
 					// cascades through a single DataSet.

@@ -185,7 +185,7 @@ namespace DIALOG
 			{
 				if(value != null)
 				{
-					OrdersItem item = (OrdersItem)value;
+					OrdersItem item = value;
 					for(int i=0;i<this.m_ActiveParents.Count;++i)
 					{
 						if(this.m_ActiveParents[i].GetType() == item.GetType())
@@ -266,7 +266,7 @@ namespace DIALOG
 			{
 				if(value != null)
 				{
-					ProductsItem item = (ProductsItem)value;
+					ProductsItem item = value;
 					for(int i=0;i<this.m_ActiveParents.Count;++i)
 					{
 						if(this.m_ActiveParents[i].GetType() == item.GetType())

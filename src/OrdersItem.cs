@@ -67,7 +67,7 @@ namespace DIALOG
 		{
 			get
 			{
-				return (!(m_DataRow == null));
+				return m_DataRow != null;
 			}
 		}
 
@@ -365,7 +365,7 @@ namespace DIALOG
 				// OrdersCollection, which is what relinks the row.
 				if (value != null)
 				{
-					CustomersItem item = (CustomersItem) value;
+					CustomersItem item = value;
 					for (int i = 0; i < m_ActiveParents.Count; i++)
 					{
 						if (m_ActiveParents[i].GetType() == item.GetType())
@@ -433,7 +433,7 @@ namespace DIALOG
 			{
 				if (value != null)
 				{
-					EmployeesItem item = (EmployeesItem) value;
+					EmployeesItem item = value;
 					for (int i = 0; i < m_ActiveParents.Count; i++)
 					{
 						if (m_ActiveParents[i].GetType() == item.GetType())
@@ -502,7 +502,7 @@ namespace DIALOG
 			{
 				if (value != null)
 				{
-					ShippersItem item = (ShippersItem) value;
+					ShippersItem item = value;
 					for (int i = 0; i < m_ActiveParents.Count; i++)
 					{
 						if (m_ActiveParents[i].GetType() == item.GetType())

@@ -330,7 +330,7 @@ namespace DIALOG {
 
 				if (value != null) {
 
-					CategoriesItem newValue = (CategoriesItem) value;
+					CategoriesItem newValue = value;
 
 					for (int i=0; i < m_ActiveParents.Count; i++)
 						if (m_ActiveParents[i].GetType() == newValue.GetType()) {
@@ -405,7 +405,7 @@ namespace DIALOG {
 
 				if (value != null) {
 
-					SuppliersItem newValue = (SuppliersItem) value;
+					SuppliersItem newValue = value;
 
 					for (int i=0; i < m_ActiveParents.Count; i++)
 						if (m_ActiveParents[i].GetType() == newValue.GetType()) {

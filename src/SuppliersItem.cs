@@ -592,7 +592,7 @@ namespace DIALOG
 		{
 			SuppliersItem that = new SuppliersItem(this);
 			if (!that.IsValid)
-				throw new System.Exception("A single " + this.GetType().Name.ToString() + " was not found that matched the search criteria.");
+				throw new System.Exception("A single " + this.GetType().Name + " was not found that matched the search criteria.");
 			this.ActiveParents.Clear();
 			this.ActiveCollections.Clear();
 			this.m_DataRow.Table.Rows.Remove(this.m_DataRow);

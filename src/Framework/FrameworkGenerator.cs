@@ -637,8 +637,8 @@ namespace DIALOG.Framework
 			if(items.Count == 1)
 			{
 				m_Collection = items;
-				m_ActiveCollections = (($Name$Item)m_Collection[0]).ActiveCollections;
-				m_ActiveParents = (($Name$Item)m_Collection[0]).ActiveParents;
+				m_ActiveCollections = m_Collection[0].ActiveCollections;
+				m_ActiveParents = m_Collection[0].ActiveParents;
 				m_DataRow = m_Collection[0].DataRow;
 			}
 		}
@@ -694,7 +694,7 @@ namespace DIALOG.Framework
 					collection = new $Child$Collection(item.Collection);
 
 					for(int i=0; i<collection.Items.Count; i++)
-						DIALOG.Framework.MergeHelper.Merge((DIALOG.Framework.IDataItem)collection[i], m_Collection.DataSet);
+						DIALOG.Framework.MergeHelper.Merge(collection[i], m_Collection.DataSet);
 
 					collection.BaseTable = m_Collection.DataSet.Tables[collection.BaseTable.TableName];
 					collection.DataSet = m_Collection.DataSet;
