@@ -109,17 +109,17 @@ namespace DIALOG
 		{
 			get 
 			{
-				TerritoriesCollection TerritoriesCollection = null;
+				TerritoriesCollection collection = null;
 
 				for (int index = 0; index < m_ActiveCollections.Count; index++)
 				{
 					if (m_ActiveCollections[index].GetType() == typeof(TerritoriesCollection))
 					{
-						TerritoriesCollection = (TerritoriesCollection) m_ActiveCollections[index];
+						collection = (TerritoriesCollection) m_ActiveCollections[index];
 						break;
 					}
 				}
-				if (TerritoriesCollection == null)
+				if (collection == null)
 				{
 					TerritoriesItem item = new TerritoriesItem();
 					for (int childIndex=0; childIndex < item.Collection.BaseTable.ParentRelations.Count; childIndex++) 
@@ -136,21 +136,21 @@ namespace DIALOG
 							}
 						}
 					}
-					TerritoriesCollection = new TerritoriesCollection(item.Collection);
+					collection = new TerritoriesCollection(item.Collection);
 
 					//set the foreign keys
-					for (int index=0; index < TerritoriesCollection.Items.Count; index++) 
-						MergeHelper.Merge(TerritoriesCollection[index], m_Collection.DataSet);
+					for (int index=0; index < collection.Items.Count; index++) 
+						MergeHelper.Merge(collection[index], m_Collection.DataSet);
 
-					TerritoriesCollection.BaseTable	= m_Collection.DataSet.Tables[TerritoriesCollection.BaseTable.TableName];
-					TerritoriesCollection.DataSet	= this.m_Collection.DataSet;
+					collection.BaseTable	= m_Collection.DataSet.Tables[collection.BaseTable.TableName];
+					collection.DataSet	= this.m_Collection.DataSet;
 
-					TerritoriesCollection.ItemAdded	+= new ItemAddedDelegate(this.CollectionItemAdded);
+					collection.ItemAdded	+= new ItemAddedDelegate(this.CollectionItemAdded);
 				
-					m_ActiveCollections.Add(TerritoriesCollection);
+					m_ActiveCollections.Add(collection);
 				}
 				
-				return TerritoriesCollection;
+				return collection;
 			}
 		}
 

@@ -119,17 +119,17 @@ namespace DIALOG
 		{
 			get 
 			{
-				OrdersCollection OrdersCollection = null;
+				OrdersCollection collection = null;
 
 				for (int index = 0; index < m_ActiveCollections.Count; index++)
 				{
 					if (m_ActiveCollections[index].GetType() == typeof(OrdersCollection))
 					{
-						OrdersCollection = (OrdersCollection) m_ActiveCollections[index];
+						collection = (OrdersCollection) m_ActiveCollections[index];
 						break;
 					}
 				}
-				if (OrdersCollection == null)
+				if (collection == null)
 				{
 					OrdersItem item = new OrdersItem();
 					for (int childIndex=0; childIndex < item.Collection.BaseTable.ParentRelations.Count; childIndex++) 
@@ -146,21 +146,21 @@ namespace DIALOG
 							}
 						}
 					}
-					OrdersCollection	= new OrdersCollection(item.Collection);
+					collection	= new OrdersCollection(item.Collection);
 
 					//set the foreign keys
-					for (int index=0; index < OrdersCollection.Items.Count; index++) 
-						MergeHelper.Merge(OrdersCollection[index], m_Collection.DataSet);
+					for (int index=0; index < collection.Items.Count; index++) 
+						MergeHelper.Merge(collection[index], m_Collection.DataSet);
 
-					OrdersCollection.BaseTable	= m_Collection.DataSet.Tables[OrdersCollection.BaseTable.TableName];
-					OrdersCollection.DataSet	= this.m_Collection.DataSet;
+					collection.BaseTable	= m_Collection.DataSet.Tables[collection.BaseTable.TableName];
+					collection.DataSet	= this.m_Collection.DataSet;
 
-					OrdersCollection.ItemAdded	+= new ItemAddedDelegate(this.CollectionItemAdded);
+					collection.ItemAdded	+= new ItemAddedDelegate(this.CollectionItemAdded);
 				
-					m_ActiveCollections.Add(OrdersCollection);
+					m_ActiveCollections.Add(collection);
 				}
 				
-				return OrdersCollection;
+				return collection;
 			}
 		}
 
@@ -298,9 +298,9 @@ namespace DIALOG
 
 			// import row data
 				dataSet.Tables["Shippers"]					.ImportRow(this.m_DataRow);
-			DataRow[] OrderssRows = m_DataRow.GetChildRows("ShippersShipperIDOrdersShipVia");
-			for (int index = 0; index < OrderssRows.Length; index++)
-				dataSet.Tables["Orders"]				.ImportRow(OrderssRows[index]);
+			DataRow[] OrdersRows = m_DataRow.GetChildRows("ShippersShipperIDOrdersShipVia");
+			for (int index = 0; index < OrdersRows.Length; index++)
+				dataSet.Tables["Orders"]				.ImportRow(OrdersRows[index]);
 			return dataSet;
 		}
 		#endregion

@@ -318,22 +318,22 @@ namespace DIALOG
 
 				if (collection == null)
 				{
-					DIALOG.ProductsItem o = new DIALOG.ProductsItem();
-					for (int i = 0; i < o.Collection.BaseTable.ParentRelations.Count; i++)
+					DIALOG.ProductsItem item = new DIALOG.ProductsItem();
+					for (int i = 0; i < item.Collection.BaseTable.ParentRelations.Count; i++)
 					{
-						System.Data.DataRelation relation = o.Collection.BaseTable.ParentRelations[i];
+						System.Data.DataRelation relation = item.Collection.BaseTable.ParentRelations[i];
 						if (relation.ParentTable.TableName == this.DataRow.Table.TableName)
 						{
 							for (int j = 0; j < relation.ChildColumns.Length; j++)
 							{
 								System.Data.DataColumn parentColumn = relation.ParentColumns[j];
 								System.Data.DataColumn childColumn = relation.ChildColumns[j];
-								o.DataRow[childColumn] = this.DataRow[parentColumn.ColumnName];
+								item.DataRow[childColumn] = this.DataRow[parentColumn.ColumnName];
 							}
 						}
 					}
 
-					collection = new DIALOG.ProductsCollection(o.Collection);
+					collection = new DIALOG.ProductsCollection(item.Collection);
 					
 					for (int i = 0; i < collection.Items.Count; i++ )
 						DIALOG.Framework.MergeHelper.Merge(collection[i], this.m_Collection.DataSet);
