@@ -29,12 +29,12 @@ namespace DIALOG
 			Init();
 			if(collection != null)
 			{
-				QueryHelper query = new QueryHelper(collection);
+				QueryHelper helper = new QueryHelper(collection);
 				string sql;
 				if(collection.Filter == null)
-					sql = query.BuildAdHocSelect();
+					sql = helper.BuildAdHocSelect();
 				else
-					sql = query.BuildAdHocSelectAll() + " " + collection.Filter;
+					sql = helper.BuildAdHocSelectAll() + " " + collection.Filter;
 
 				if(sql.Length > 0)
 				{
@@ -126,12 +126,12 @@ namespace DIALOG
 
 		public void Select()
 		{
-			QueryHelper query = new QueryHelper(this);
+			QueryHelper helper = new QueryHelper(this);
 			string sql;
 			if(Filter == null)
-				sql = query.BuildAdHocSelect();
+				sql = helper.BuildAdHocSelect();
 			else
-				sql = query.BuildAdHocSelectAll() + " " + Filter;
+				sql = helper.BuildAdHocSelectAll() + " " + Filter;
 
 			this.Clear();
 			if(sql.Length > 0)
@@ -144,9 +144,9 @@ namespace DIALOG
 
 		public void SelectAll()
 		{
-			QueryHelper query = new QueryHelper(this);
+			QueryHelper helper = new QueryHelper(this);
 			string sql;
-			sql = query.BuildAdHocSelectAll();
+			sql = helper.BuildAdHocSelectAll();
 
 			int rowsBefore = this.m_BaseTable.Rows.Count;
 			DataAccessHelper.SelectInto(sql,this.m_BaseTable);

@@ -322,7 +322,7 @@ namespace DIALOG {
 
 			m_BaseTable = m_DataSet.Tables["Products"];
 			
-			ArrayList tempColumnArray = new ArrayList();
+			ArrayList primaryKeyColumns = new ArrayList();
 
 			DataColumn dataColumn;
 
@@ -343,7 +343,7 @@ namespace DIALOG {
 			dataColumn.AllowDBNull = false;
 
 			
-			tempColumnArray.Add(dataColumn);
+			primaryKeyColumns.Add(dataColumn);
 
 			m_DataSet.Tables["Products"].Columns.Add(dataColumn);
 			
@@ -441,15 +441,15 @@ namespace DIALOG {
 			
 			m_DataSet.Tables["Products"].Columns.Add(dataColumn);
 			
-			DataColumn[] columnArray = new DataColumn[tempColumnArray.Count];
+			DataColumn[] primaryKeys = new DataColumn[primaryKeyColumns.Count];
 
-			tempColumnArray.CopyTo(columnArray);
+			primaryKeyColumns.CopyTo(primaryKeys);
 
-			m_DataSet.Tables["Products"].PrimaryKey = columnArray;
+			m_DataSet.Tables["Products"].PrimaryKey = primaryKeys;
 			
 			m_DataSet.Tables.Add("Order Details");
 
-			tempColumnArray = new ArrayList();
+			primaryKeyColumns = new ArrayList();
 
 			dataColumn = new DataColumn();
 
@@ -462,7 +462,7 @@ namespace DIALOG {
 			dataColumn.AllowDBNull = false;
 
 			
-			tempColumnArray.Add(dataColumn);
+			primaryKeyColumns.Add(dataColumn);
 
 			m_DataSet.Tables["Order Details"].Columns.Add(dataColumn);
 			
@@ -478,7 +478,7 @@ namespace DIALOG {
 			dataColumn.AllowDBNull = false;
 
 			
-			tempColumnArray.Add(dataColumn);
+			primaryKeyColumns.Add(dataColumn);
 
 			m_DataSet.Tables["Order Details"].Columns.Add(dataColumn);
 			
@@ -518,16 +518,16 @@ namespace DIALOG {
 			
 			m_DataSet.Tables["Order Details"].Columns.Add(dataColumn);
 			
-			columnArray = new DataColumn[tempColumnArray.Count];
+			primaryKeys = new DataColumn[primaryKeyColumns.Count];
 
-			tempColumnArray.CopyTo(columnArray);
+			primaryKeyColumns.CopyTo(primaryKeys);
 
-			m_DataSet.Tables["Order Details"].PrimaryKey = columnArray;
+			m_DataSet.Tables["Order Details"].PrimaryKey = primaryKeys;
 			
 
 			m_DataSet.Tables.Add("Categories");
 
-			tempColumnArray = new ArrayList();
+			primaryKeyColumns = new ArrayList();
 
 			dataColumn = new DataColumn();
 
@@ -546,7 +546,7 @@ namespace DIALOG {
 			dataColumn.AllowDBNull = false;
 
 			
-			tempColumnArray.Add(dataColumn);
+			primaryKeyColumns.Add(dataColumn);
 
 			m_DataSet.Tables["Categories"].Columns.Add(dataColumn);
 			
@@ -582,16 +582,16 @@ namespace DIALOG {
 			
 			m_DataSet.Tables["Categories"].Columns.Add(dataColumn);
 			
-			columnArray = new DataColumn[tempColumnArray.Count];
+			primaryKeys = new DataColumn[primaryKeyColumns.Count];
 
-			tempColumnArray.CopyTo(columnArray);
+			primaryKeyColumns.CopyTo(primaryKeys);
 
-			m_DataSet.Tables["Categories"].PrimaryKey = columnArray;
+			m_DataSet.Tables["Categories"].PrimaryKey = primaryKeys;
 			
 
 			m_DataSet.Tables.Add("Suppliers");
 
-			tempColumnArray = new ArrayList();
+			primaryKeyColumns = new ArrayList();
 
 			dataColumn = new DataColumn();
 
@@ -610,7 +610,7 @@ namespace DIALOG {
 			dataColumn.AllowDBNull = false;
 
 			
-			tempColumnArray.Add(dataColumn);
+			primaryKeyColumns.Add(dataColumn);
 
 			m_DataSet.Tables["Suppliers"].Columns.Add(dataColumn);
 			
@@ -726,11 +726,11 @@ namespace DIALOG {
 			
 			m_DataSet.Tables["Suppliers"].Columns.Add(dataColumn);
 			
-			columnArray = new DataColumn[tempColumnArray.Count];
+			primaryKeys = new DataColumn[primaryKeyColumns.Count];
 
-			tempColumnArray.CopyTo(columnArray);
+			primaryKeyColumns.CopyTo(primaryKeys);
 
-			m_DataSet.Tables["Suppliers"].PrimaryKey = columnArray;
+			m_DataSet.Tables["Suppliers"].PrimaryKey = primaryKeys;
 			
 			DataRelation dataRelation;
 

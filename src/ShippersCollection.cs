@@ -313,7 +313,7 @@ namespace DIALOG
 			this.m_DataSet.Tables.Add("Shippers");
 			this.m_BaseTable = this.m_DataSet.Tables["Shippers"];
 
-			System.Collections.ArrayList columns = new System.Collections.ArrayList();
+			System.Collections.ArrayList primaryKeyColumns = new System.Collections.ArrayList();
 			System.Data.DataColumn dataColumn;
 			
 			dataColumn = new System.Data.DataColumn();
@@ -324,7 +324,7 @@ namespace DIALOG
 			dataColumn.AutoIncrementStep = -1;
 			dataColumn.Unique = true;
 			dataColumn.AllowDBNull = false;
-			columns.Add(dataColumn);
+			primaryKeyColumns.Add(dataColumn);
 			this.m_DataSet.Tables["Shippers"].Columns.Add(dataColumn);
 			dataColumn = new System.Data.DataColumn();
 			dataColumn.ColumnName = "CompanyName";
@@ -336,13 +336,13 @@ namespace DIALOG
 			dataColumn.DataType = typeof(string);
 			this.m_DataSet.Tables["Shippers"].Columns.Add(dataColumn);
 			
-			System.Data.DataColumn[] columnArray = new System.Data.DataColumn[columns.Count];
-			columns.CopyTo(columnArray);
+			System.Data.DataColumn[] primaryKeys = new System.Data.DataColumn[primaryKeyColumns.Count];
+			primaryKeyColumns.CopyTo(primaryKeys);
 
-			this.m_DataSet.Tables["Shippers"].PrimaryKey = columnArray;
+			this.m_DataSet.Tables["Shippers"].PrimaryKey = primaryKeys;
 
 			this.m_DataSet.Tables.Add("Orders");
-			columns = new System.Collections.ArrayList();
+			primaryKeyColumns = new System.Collections.ArrayList();
 			
 			dataColumn = new System.Data.DataColumn();
 			dataColumn.ColumnName = "OrderID";
@@ -352,7 +352,7 @@ namespace DIALOG
 			dataColumn.AutoIncrementStep = -1;
 			dataColumn.Unique = true;
 			dataColumn.AllowDBNull = false;
-			columns.Add(dataColumn);
+			primaryKeyColumns.Add(dataColumn);
 			this.m_DataSet.Tables["Orders"].Columns.Add(dataColumn);
 			dataColumn = new System.Data.DataColumn();
 			dataColumn.ColumnName = "CustomerID";
@@ -407,10 +407,10 @@ namespace DIALOG
 			dataColumn.DataType = typeof(string);
 			this.m_DataSet.Tables["Orders"].Columns.Add(dataColumn);
 			
-			columnArray = new System.Data.DataColumn[columns.Count];
-			columns.CopyTo(columnArray);
+			primaryKeys = new System.Data.DataColumn[primaryKeyColumns.Count];
+			primaryKeyColumns.CopyTo(primaryKeys);
 
-			this.m_DataSet.Tables["Orders"].PrimaryKey = columnArray;
+			this.m_DataSet.Tables["Orders"].PrimaryKey = primaryKeys;
 
 			// Create the datases relationships
 			this.m_DataSet.Relations.Add(
