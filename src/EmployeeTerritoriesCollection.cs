@@ -201,21 +201,21 @@ namespace DIALOG
 			this.m_BaseTable = this.m_DataSet.Tables["EmployeeTerritories"];
 			ArrayList keyColumns = new ArrayList();
 			
-			DataColumn dc0 = new DataColumn();
-			dc0.ColumnName = "EmployeeID";
-			dc0.DataType = typeof(System.Int32);
-			dc0.Unique = true;
-			dc0.AllowDBNull = false;
-			keyColumns.Add(dc0);
-			this.m_DataSet.Tables["EmployeeTerritories"].Columns.Add(dc0);
+			DataColumn EmployeeIDColumn = new DataColumn();
+			EmployeeIDColumn.ColumnName = "EmployeeID";
+			EmployeeIDColumn.DataType = typeof(System.Int32);
+			EmployeeIDColumn.Unique = true;
+			EmployeeIDColumn.AllowDBNull = false;
+			keyColumns.Add(EmployeeIDColumn);
+			this.m_DataSet.Tables["EmployeeTerritories"].Columns.Add(EmployeeIDColumn);
 
-			DataColumn dc1 = new DataColumn();
-			dc1.ColumnName = "TerritoryID";
-			dc1.DataType = typeof(System.String);
-			dc1.Unique = true;
-			dc1.AllowDBNull = false;
-			keyColumns.Add(dc1);
-			this.m_DataSet.Tables["EmployeeTerritories"].Columns.Add(dc1);
+			DataColumn TerritoryIDColumn = new DataColumn();
+			TerritoryIDColumn.ColumnName = "TerritoryID";
+			TerritoryIDColumn.DataType = typeof(System.String);
+			TerritoryIDColumn.Unique = true;
+			TerritoryIDColumn.AllowDBNull = false;
+			keyColumns.Add(TerritoryIDColumn);
+			this.m_DataSet.Tables["EmployeeTerritories"].Columns.Add(TerritoryIDColumn);
 			
 			DataColumn[] keys = new DataColumn[keyColumns.Count];
 			keyColumns.CopyTo(keys);
@@ -224,103 +224,103 @@ namespace DIALOG
 			this.m_DataSet.Tables.Add("Employees");
 			keyColumns = new ArrayList();
 			
-			DataColumn dc3 = new DataColumn();
-			dc3.ColumnName = "EmployeeID";
-			dc3.DataType = typeof(System.Int32);
-			dc3.AutoIncrement = true;
-			dc3.AutoIncrementSeed = -1;
-			dc3.AutoIncrementStep = -1;
-			dc3.Unique = true;
-			dc3.AllowDBNull = false;
-			keyColumns.Add(dc3);
-			this.m_DataSet.Tables["Employees"].Columns.Add(dc3);
+			DataColumn EmployeesEmployeeIDColumn = new DataColumn();
+			EmployeesEmployeeIDColumn.ColumnName = "EmployeeID";
+			EmployeesEmployeeIDColumn.DataType = typeof(System.Int32);
+			EmployeesEmployeeIDColumn.AutoIncrement = true;
+			EmployeesEmployeeIDColumn.AutoIncrementSeed = -1;
+			EmployeesEmployeeIDColumn.AutoIncrementStep = -1;
+			EmployeesEmployeeIDColumn.Unique = true;
+			EmployeesEmployeeIDColumn.AllowDBNull = false;
+			keyColumns.Add(EmployeesEmployeeIDColumn);
+			this.m_DataSet.Tables["Employees"].Columns.Add(EmployeesEmployeeIDColumn);
 
-			DataColumn dc4 = new DataColumn();
-			dc4.ColumnName = "LastName";
-			dc4.DataType = typeof(System.String);
-			dc4.AllowDBNull = false;
-			this.m_DataSet.Tables["Employees"].Columns.Add(dc4);
+			DataColumn LastNameColumn = new DataColumn();
+			LastNameColumn.ColumnName = "LastName";
+			LastNameColumn.DataType = typeof(System.String);
+			LastNameColumn.AllowDBNull = false;
+			this.m_DataSet.Tables["Employees"].Columns.Add(LastNameColumn);
 
-			DataColumn dc5 = new DataColumn();
-			dc5.ColumnName = "FirstName";
-			dc5.DataType = typeof(System.String);
-			dc5.AllowDBNull = false;
-			this.m_DataSet.Tables["Employees"].Columns.Add(dc5);
+			DataColumn FirstNameColumn = new DataColumn();
+			FirstNameColumn.ColumnName = "FirstName";
+			FirstNameColumn.DataType = typeof(System.String);
+			FirstNameColumn.AllowDBNull = false;
+			this.m_DataSet.Tables["Employees"].Columns.Add(FirstNameColumn);
 
-			DataColumn dc6 = new DataColumn();
-			dc6.ColumnName = "Title";
-			dc6.DataType = typeof(System.String);
-			this.m_DataSet.Tables["Employees"].Columns.Add(dc6);
+			DataColumn TitleColumn = new DataColumn();
+			TitleColumn.ColumnName = "Title";
+			TitleColumn.DataType = typeof(System.String);
+			this.m_DataSet.Tables["Employees"].Columns.Add(TitleColumn);
 
-			DataColumn dc7 = new DataColumn();
-			dc7.ColumnName = "TitleOfCourtesy";
-			dc7.DataType = typeof(System.String);
-			this.m_DataSet.Tables["Employees"].Columns.Add(dc7);
+			DataColumn TitleOfCourtesyColumn = new DataColumn();
+			TitleOfCourtesyColumn.ColumnName = "TitleOfCourtesy";
+			TitleOfCourtesyColumn.DataType = typeof(System.String);
+			this.m_DataSet.Tables["Employees"].Columns.Add(TitleOfCourtesyColumn);
 
-			DataColumn dc8 = new DataColumn();
-			dc8.ColumnName = "BirthDate";
-			dc8.DataType = typeof(System.DateTime);
-			this.m_DataSet.Tables["Employees"].Columns.Add(dc8);
+			DataColumn BirthDateColumn = new DataColumn();
+			BirthDateColumn.ColumnName = "BirthDate";
+			BirthDateColumn.DataType = typeof(System.DateTime);
+			this.m_DataSet.Tables["Employees"].Columns.Add(BirthDateColumn);
 
-			DataColumn dc9 = new DataColumn();
-			dc9.ColumnName = "HireDate";
-			dc9.DataType = typeof(System.DateTime);
-			this.m_DataSet.Tables["Employees"].Columns.Add(dc9);
+			DataColumn HireDateColumn = new DataColumn();
+			HireDateColumn.ColumnName = "HireDate";
+			HireDateColumn.DataType = typeof(System.DateTime);
+			this.m_DataSet.Tables["Employees"].Columns.Add(HireDateColumn);
 
-			DataColumn dc10 = new DataColumn();
-			dc10.ColumnName = "Address";
-			dc10.DataType = typeof(System.String);
-			this.m_DataSet.Tables["Employees"].Columns.Add(dc10);
+			DataColumn AddressColumn = new DataColumn();
+			AddressColumn.ColumnName = "Address";
+			AddressColumn.DataType = typeof(System.String);
+			this.m_DataSet.Tables["Employees"].Columns.Add(AddressColumn);
 
-			DataColumn dc11 = new DataColumn();
-			dc11.ColumnName = "City";
-			dc11.DataType = typeof(System.String);
-			this.m_DataSet.Tables["Employees"].Columns.Add(dc11);
+			DataColumn CityColumn = new DataColumn();
+			CityColumn.ColumnName = "City";
+			CityColumn.DataType = typeof(System.String);
+			this.m_DataSet.Tables["Employees"].Columns.Add(CityColumn);
 
-			DataColumn dc12 = new DataColumn();
-			dc12.ColumnName = "Region";
-			dc12.DataType = typeof(System.String);
-			this.m_DataSet.Tables["Employees"].Columns.Add(dc12);
+			DataColumn RegionColumn = new DataColumn();
+			RegionColumn.ColumnName = "Region";
+			RegionColumn.DataType = typeof(System.String);
+			this.m_DataSet.Tables["Employees"].Columns.Add(RegionColumn);
 
-			DataColumn dc13 = new DataColumn();
-			dc13.ColumnName = "PostalCode";
-			dc13.DataType = typeof(System.String);
-			this.m_DataSet.Tables["Employees"].Columns.Add(dc13);
+			DataColumn PostalCodeColumn = new DataColumn();
+			PostalCodeColumn.ColumnName = "PostalCode";
+			PostalCodeColumn.DataType = typeof(System.String);
+			this.m_DataSet.Tables["Employees"].Columns.Add(PostalCodeColumn);
 
-			DataColumn dc14 = new DataColumn();
-			dc14.ColumnName = "Country";
-			dc14.DataType = typeof(System.String);
-			this.m_DataSet.Tables["Employees"].Columns.Add(dc14);
+			DataColumn CountryColumn = new DataColumn();
+			CountryColumn.ColumnName = "Country";
+			CountryColumn.DataType = typeof(System.String);
+			this.m_DataSet.Tables["Employees"].Columns.Add(CountryColumn);
 
-			DataColumn dc15 = new DataColumn();
-			dc15.ColumnName = "HomePhone";
-			dc15.DataType = typeof(System.String);
-			this.m_DataSet.Tables["Employees"].Columns.Add(dc15);
+			DataColumn HomePhoneColumn = new DataColumn();
+			HomePhoneColumn.ColumnName = "HomePhone";
+			HomePhoneColumn.DataType = typeof(System.String);
+			this.m_DataSet.Tables["Employees"].Columns.Add(HomePhoneColumn);
 
-			DataColumn dc16 = new DataColumn();
-			dc16.ColumnName = "Extension";
-			dc16.DataType = typeof(System.String);
-			this.m_DataSet.Tables["Employees"].Columns.Add(dc16);
+			DataColumn ExtensionColumn = new DataColumn();
+			ExtensionColumn.ColumnName = "Extension";
+			ExtensionColumn.DataType = typeof(System.String);
+			this.m_DataSet.Tables["Employees"].Columns.Add(ExtensionColumn);
 
-			DataColumn dc17 = new DataColumn();
-			dc17.ColumnName = "Photo";
-			dc17.DataType = typeof(System.Byte[]);
-			this.m_DataSet.Tables["Employees"].Columns.Add(dc17);
+			DataColumn PhotoColumn = new DataColumn();
+			PhotoColumn.ColumnName = "Photo";
+			PhotoColumn.DataType = typeof(System.Byte[]);
+			this.m_DataSet.Tables["Employees"].Columns.Add(PhotoColumn);
 
-			DataColumn dc18 = new DataColumn();
-			dc18.ColumnName = "Notes";
-			dc18.DataType = typeof(System.String);
-			this.m_DataSet.Tables["Employees"].Columns.Add(dc18);
+			DataColumn NotesColumn = new DataColumn();
+			NotesColumn.ColumnName = "Notes";
+			NotesColumn.DataType = typeof(System.String);
+			this.m_DataSet.Tables["Employees"].Columns.Add(NotesColumn);
 
-			DataColumn dc19 = new DataColumn();
-			dc19.ColumnName = "ReportsTo";
-			dc19.DataType = typeof(System.Int32);
-			this.m_DataSet.Tables["Employees"].Columns.Add(dc19);
+			DataColumn ReportsToColumn = new DataColumn();
+			ReportsToColumn.ColumnName = "ReportsTo";
+			ReportsToColumn.DataType = typeof(System.Int32);
+			this.m_DataSet.Tables["Employees"].Columns.Add(ReportsToColumn);
 
-			DataColumn dc20 = new DataColumn();
-			dc20.ColumnName = "PhotoPath";
-			dc20.DataType = typeof(System.String);
-			this.m_DataSet.Tables["Employees"].Columns.Add(dc20);
+			DataColumn PhotoPathColumn = new DataColumn();
+			PhotoPathColumn.ColumnName = "PhotoPath";
+			PhotoPathColumn.DataType = typeof(System.String);
+			this.m_DataSet.Tables["Employees"].Columns.Add(PhotoPathColumn);
 			
 			keys = new DataColumn[keyColumns.Count];
 			keyColumns.CopyTo(keys);
@@ -329,25 +329,25 @@ namespace DIALOG
 			this.m_DataSet.Tables.Add("Territories");
 			keyColumns = new ArrayList();
 			
-			DataColumn dc22 = new DataColumn();
-			dc22.ColumnName = "TerritoryID";
-			dc22.DataType = typeof(System.String);
-			dc22.Unique = true;
-			dc22.AllowDBNull = false;
-			keyColumns.Add(dc22);
-			this.m_DataSet.Tables["Territories"].Columns.Add(dc22);
+			DataColumn TerritoriesTerritoryIDColumn = new DataColumn();
+			TerritoriesTerritoryIDColumn.ColumnName = "TerritoryID";
+			TerritoriesTerritoryIDColumn.DataType = typeof(System.String);
+			TerritoriesTerritoryIDColumn.Unique = true;
+			TerritoriesTerritoryIDColumn.AllowDBNull = false;
+			keyColumns.Add(TerritoriesTerritoryIDColumn);
+			this.m_DataSet.Tables["Territories"].Columns.Add(TerritoriesTerritoryIDColumn);
 
-			DataColumn dc23 = new DataColumn();
-			dc23.ColumnName = "TerritoryDescription";
-			dc23.DataType = typeof(System.String);
-			dc23.AllowDBNull = false;
-			this.m_DataSet.Tables["Territories"].Columns.Add(dc23);
+			DataColumn TerritoryDescriptionColumn = new DataColumn();
+			TerritoryDescriptionColumn.ColumnName = "TerritoryDescription";
+			TerritoryDescriptionColumn.DataType = typeof(System.String);
+			TerritoryDescriptionColumn.AllowDBNull = false;
+			this.m_DataSet.Tables["Territories"].Columns.Add(TerritoryDescriptionColumn);
 
-			DataColumn dc24 = new DataColumn();
-			dc24.ColumnName = "RegionID";
-			dc24.DataType = typeof(System.Int32);
-			dc24.AllowDBNull = false;
-			this.m_DataSet.Tables["Territories"].Columns.Add(dc24);
+			DataColumn RegionIDColumn = new DataColumn();
+			RegionIDColumn.ColumnName = "RegionID";
+			RegionIDColumn.DataType = typeof(System.Int32);
+			RegionIDColumn.AllowDBNull = false;
+			this.m_DataSet.Tables["Territories"].Columns.Add(RegionIDColumn);
 			
 			keys = new DataColumn[keyColumns.Count];
 			keyColumns.CopyTo(keys);
