@@ -278,8 +278,8 @@ namespace DIALOG
             {
                 m_DataSet.Tables.Add("Orders");
                 m_BaseTable = m_DataSet.Tables["Orders"];
-                ArrayList pk1 = new ArrayList();
-                DataColumn[] pkc1;
+                ArrayList primaryKeyColumns = new ArrayList();
+                DataColumn[] primaryKeys;
                 DataColumn c1 = new DataColumn();
                 c1.ColumnName = "OrderID";
                 c1.DataType = typeof(int);
@@ -288,7 +288,7 @@ namespace DIALOG
                 c1.AutoIncrementStep = -1;
                 c1.Unique = true;
                 c1.AllowDBNull = false;
-                pk1.Add(c1);
+                primaryKeyColumns.Add(c1);
                 m_DataSet.Tables["Orders"].Columns.Add(c1);
                 DataColumn c2 = new DataColumn();
                 c2.ColumnName = "CustomerID";
@@ -342,27 +342,27 @@ namespace DIALOG
                 c14.ColumnName = "ShipCountry";
                 c14.DataType = typeof(string);
                 m_DataSet.Tables["Orders"].Columns.Add(c14);
-                pkc1 = new DataColumn[pk1.Count];
-                pk1.CopyTo(pkc1);
-                m_DataSet.Tables["Orders"].PrimaryKey = pkc1;
+                primaryKeys = new DataColumn[primaryKeyColumns.Count];
+                primaryKeyColumns.CopyTo(primaryKeys);
+                m_DataSet.Tables["Orders"].PrimaryKey = primaryKeys;
             }
             {
                 m_DataSet.Tables.Add("Order Details");
-                ArrayList pk2 = new ArrayList();
-                DataColumn[] pkc2;
+                ArrayList primaryKeyColumns = new ArrayList();
+                DataColumn[] primaryKeys;
                 DataColumn c15 = new DataColumn();
                 c15.ColumnName = "OrderID";
                 c15.DataType = typeof(int);
                 c15.Unique = true;
                 c15.AllowDBNull = false;
-                pk2.Add(c15);
+                primaryKeyColumns.Add(c15);
                 m_DataSet.Tables["Order Details"].Columns.Add(c15);
                 DataColumn c16 = new DataColumn();
                 c16.ColumnName = "ProductID";
                 c16.DataType = typeof(int);
                 c16.Unique = true;
                 c16.AllowDBNull = false;
-                pk2.Add(c16);
+                primaryKeyColumns.Add(c16);
                 m_DataSet.Tables["Order Details"].Columns.Add(c16);
                 DataColumn c17 = new DataColumn();
                 c17.ColumnName = "UnitPrice";
@@ -379,20 +379,20 @@ namespace DIALOG
                 c19.DataType = typeof(float);
                 c19.AllowDBNull = false;
                 m_DataSet.Tables["Order Details"].Columns.Add(c19);
-                pkc2 = new DataColumn[pk2.Count];
-                pk2.CopyTo(pkc2);
-                m_DataSet.Tables["Order Details"].PrimaryKey = pkc2;
+                primaryKeys = new DataColumn[primaryKeyColumns.Count];
+                primaryKeyColumns.CopyTo(primaryKeys);
+                m_DataSet.Tables["Order Details"].PrimaryKey = primaryKeys;
             }
             {
                 m_DataSet.Tables.Add("Customers");
-                ArrayList pk3 = new ArrayList();
-                DataColumn[] pkc3;
+                ArrayList primaryKeyColumns = new ArrayList();
+                DataColumn[] primaryKeys;
                 DataColumn c20 = new DataColumn();
                 c20.ColumnName = "CustomerID";
                 c20.DataType = typeof(string);
                 c20.Unique = true;
                 c20.AllowDBNull = false;
-                pk3.Add(c20);
+                primaryKeyColumns.Add(c20);
                 m_DataSet.Tables["Customers"].Columns.Add(c20);
                 DataColumn c21 = new DataColumn();
                 c21.ColumnName = "CompanyName";
@@ -435,14 +435,14 @@ namespace DIALOG
                 c30.ColumnName = "Fax";
                 c30.DataType = typeof(string);
                 m_DataSet.Tables["Customers"].Columns.Add(c30);
-                pkc3 = new DataColumn[pk3.Count];
-                pk3.CopyTo(pkc3);
-                m_DataSet.Tables["Customers"].PrimaryKey = pkc3;
+                primaryKeys = new DataColumn[primaryKeyColumns.Count];
+                primaryKeyColumns.CopyTo(primaryKeys);
+                m_DataSet.Tables["Customers"].PrimaryKey = primaryKeys;
             }
             {
                 m_DataSet.Tables.Add("Employees");
-                ArrayList pk4 = new ArrayList();
-                DataColumn[] pkc4;
+                ArrayList primaryKeyColumns = new ArrayList();
+                DataColumn[] primaryKeys;
                 DataColumn c31 = new DataColumn();
                 c31.ColumnName = "EmployeeID";
                 c31.DataType = typeof(int);
@@ -451,7 +451,7 @@ namespace DIALOG
                 c31.AutoIncrementStep = -1;
                 c31.Unique = true;
                 c31.AllowDBNull = false;
-                pk4.Add(c31);
+                primaryKeyColumns.Add(c31);
                 m_DataSet.Tables["Employees"].Columns.Add(c31);
                 DataColumn c32 = new DataColumn();
                 c32.ColumnName = "LastName";
@@ -523,14 +523,14 @@ namespace DIALOG
                 c48.ColumnName = "PhotoPath";
                 c48.DataType = typeof(string);
                 m_DataSet.Tables["Employees"].Columns.Add(c48);
-                pkc4 = new DataColumn[pk4.Count];
-                pk4.CopyTo(pkc4);
-                m_DataSet.Tables["Employees"].PrimaryKey = pkc4;
+                primaryKeys = new DataColumn[primaryKeyColumns.Count];
+                primaryKeyColumns.CopyTo(primaryKeys);
+                m_DataSet.Tables["Employees"].PrimaryKey = primaryKeys;
             }
             {
                 m_DataSet.Tables.Add("Shippers");
-                ArrayList pk5 = new ArrayList();
-                DataColumn[] pkc5;
+                ArrayList primaryKeyColumns = new ArrayList();
+                DataColumn[] primaryKeys;
                 DataColumn c49 = new DataColumn();
                 c49.ColumnName = "ShipperID";
                 c49.DataType = typeof(int);
@@ -539,7 +539,7 @@ namespace DIALOG
                 c49.AutoIncrementStep = -1;
                 c49.Unique = true;
                 c49.AllowDBNull = false;
-                pk5.Add(c49);
+                primaryKeyColumns.Add(c49);
                 m_DataSet.Tables["Shippers"].Columns.Add(c49);
                 DataColumn c50 = new DataColumn();
                 c50.ColumnName = "CompanyName";
@@ -550,9 +550,9 @@ namespace DIALOG
                 c51.ColumnName = "Phone";
                 c51.DataType = typeof(string);
                 m_DataSet.Tables["Shippers"].Columns.Add(c51);
-                pkc5 = new DataColumn[pk5.Count];
-                pk5.CopyTo(pkc5);
-                m_DataSet.Tables["Shippers"].PrimaryKey = pkc5;
+                primaryKeys = new DataColumn[primaryKeyColumns.Count];
+                primaryKeyColumns.CopyTo(primaryKeys);
+                m_DataSet.Tables["Shippers"].PrimaryKey = primaryKeys;
             }
 			{
 				m_DataSet.Relations.Add
